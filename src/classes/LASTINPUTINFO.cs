@@ -1,0 +1,12 @@
+namespace DralaRix.classes
+{
+    internal struct LASTINPUTINFO {
+
+        public uint cbSize;
+     
+        public uint dwTime;
+
+    }
+
+
+}
