@@ -158,6 +158,8 @@ namespace DralaRix
         /// <param name="folderPath">path folder</param>
         public static void FolderACL(string folderPath)
         {
+            // Only Windows has these ACLs; elsewhere the folder is left as it is.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             string user = WindowsIdentity.GetCurrent().Name;
             FileSystemRights Rights = FileSystemRights.FullControl;
             InheritanceFlags inheritanceFlags = InheritanceFlags.None;

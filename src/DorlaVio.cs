@@ -325,7 +325,7 @@ namespace DralaRix
 
       //SS Background Image
       var strBg = drCfg["SSBackgroundImage"].ToString();
-      pbSSBg.Image = Image.FromFile(Application.StartupPath + @"\data\screensaver\images\" + strBg);
+      pbSSBg.Image = Image.FromFile((Application.StartupPath + @"\data\screensaver\images\" + strBg).Replace('\\', Path.DirectorySeparatorChar));
       lblSSBg.Text = htSSBgs[strBg].ToString();
       string[] strsBg = strBg.Split(".".ToCharArray());
       trackImages.Value = int.Parse(strsBg[0].ToString());
@@ -608,7 +608,7 @@ namespace DralaRix
     {
       string strFileName = trackImages.Value + ".jpg";
       string strPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\screensaver\images\" + strFileName;
-      pbSSBg.Image = Image.FromFile(strPath);
+      pbSSBg.Image = Image.FromFile(strPath.Replace('\\', Path.DirectorySeparatorChar));
       lblSSBg.Text = htSSBgs[strFileName].ToString();
     }
 
@@ -964,7 +964,7 @@ namespace DralaRix
           string imgPath = Utility.GenerateImageFilePath(Convert.ToInt32(dsRunnable.Tables[0].Rows[intCurrId]["ProgId"].ToString()),
                                                                Convert.ToInt32(dsRunnable.Tables[0].Rows[intCurrId]["LineId"].ToString()), true);
 
-          var bmpImage = new Bitmap(imgPath);
+          var bmpImage = new Bitmap(imgPath.Replace('\\', Path.DirectorySeparatorChar));
 
           //Create and display splasher
           var splasher = new SplasherWindow(iDuration, bmpImage, pg.intX, pg.intY, fContrast, pg.intScreenWidth, pg.intScreenHeight);
@@ -1376,6 +1376,7 @@ namespace DralaRix
 
         //have to use, default is true in .NET 2.0+
         Application.SetCompatibleTextRenderingDefault(false);
+        Application.ThreadException += ReportError;
         
         // Any exception that escapes the message loop is shown in ErrorDialog, and the finally
         // block then exits the app.

@@ -248,13 +248,11 @@ namespace DralaRix
 		/// <summary>
 		/// Used to return the Content for the specified program
 		/// </summary>
-		public DataSet GetProgramContent(int intProgramId)
+		public DataSet GetProgramContent(int intProgramId, bool isMainProgram)
 		{
 			DataSet dsProgram = new DataSet();
 			
-			// Content is always read from the main programs folder, even for a screensaver program
-			// Id.
-			string xmlFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\programs\" + intProgramId.ToString() + @"\" + intProgramId.ToString() + ".xml";
+			string xmlFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + (isMainProgram ? @"\DorlaVio\data\programs\" : @"\DorlaVio\data\screensaver\programs\") + intProgramId.ToString() + @"\" + intProgramId.ToString() + ".xml";
 			FileStream fs = new FileStream(xmlFilePath, FileMode.Open);
 			XmlTextReader reader = new XmlTextReader(fs);
 			reader.XmlResolver = null;

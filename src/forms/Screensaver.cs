@@ -79,7 +79,7 @@ namespace DralaRix.forms
             {
                 strFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\DorlaVio\data\screensaver\images\3.jpg";
             }
-            this.BackgroundImage = System.Drawing.Image.FromFile(strFile);
+            this.BackgroundImage = System.Drawing.Image.FromFile(strFile.Replace('\\', System.IO.Path.DirectorySeparatorChar));
 
             // Only the exact strings "true" and "True" count as set. Any other text, including
             // "TRUE", selects false.
@@ -129,7 +129,7 @@ namespace DralaRix.forms
                     string strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[0]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[0]["LineId"].ToString()), blnIsMainProgram);
                     // FromFile returns an Image. The cast throws if the file loads as a metafile
                     // rather than a bitmap.
-                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation);
+                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     pbMessage.Image = bmp;
 
                     lblProgLine.Text = "bmp Prog: " + dsSsRunnable.Tables[0].Rows[0]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[0]["LineId"].ToString();
@@ -310,7 +310,7 @@ namespace DralaRix.forms
                 else if (dsSsRunnable.Tables[0].Rows[intCounter]["Type"].ToString() == "Image")
                 {
                     strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString()), blnIsMainProgram);
-                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation);
+                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                     pbMessage.Image = null;
                     pbMessage.Image = bmp;
                     lblProgLine.Text = "tick bmp Prog: " + dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString();
@@ -517,7 +517,7 @@ namespace DralaRix.forms
             else if (dsSsRunnable.Tables[0].Rows[intCounter]["Type"].ToString() == "Image")
             {
                 strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString()), blnIsMainProgram);
-                bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation);
+                bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
                 pbMessage.Image = null;
                 pbMessage.Image = bmp;
                 lblProgLine.Text = "tick bmp Prog: " + dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString();
