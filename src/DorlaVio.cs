@@ -234,7 +234,7 @@ namespace DralaRix
 
       timerSsChecker.Start();
       grpDebug.Visible = false;
-      Height = 500;
+      Height = (int) (500 * CurrentAutoScaleDimensions.Height / 13F);
     }
 
     /// <summary>
@@ -435,6 +435,11 @@ namespace DralaRix
     private void DisplayPrograms(string strOption)
     {
       dsPrograms = objPrograms.GetPrograms(true);
+      // Run is bound as bool, the only value that Mono's check box cell shows as ticked.
+      DataSet dsTyped = dsPrograms.Clone();
+      dsTyped.Tables["Program"].Columns["Run"].DataType = typeof (bool);
+      dsTyped.Tables["Program"].Load(dsPrograms.Tables["Program"].CreateDataReader());
+      dsPrograms = dsTyped;
 
       dgvPrograms.DataSource = dsPrograms;
       dgvPrograms.DataMember = "Program";
@@ -1453,6 +1458,8 @@ namespace DralaRix
 
     private void tsmiExit_Click(object sender, EventArgs e)
     {
+      // Mono raises OnClosing on Application.Exit too, which would otherwise only hide the form.
+      systemShutdown = true;
       Application.Exit();
     }
 

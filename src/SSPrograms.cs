@@ -159,6 +159,11 @@ namespace DralaRix
         protected void DisplaySSPrograms(string strOption)
         {
             dsPrograms = objPrograms.GetSSPrograms();
+            // Run is bound as bool, the only value that Mono's check box cell shows as ticked.
+            DataSet dsTyped = dsPrograms.Clone();
+            dsTyped.Tables["Program"].Columns["Run"].DataType = typeof(bool);
+            dsTyped.Tables["Program"].Load(dsPrograms.Tables["Program"].CreateDataReader());
+            dsPrograms = dsTyped;
             dgvPrograms.DataSource = dsPrograms;
             dgvPrograms.DataMember = "Program";
             // Rebinding keeps the added checkbox column, so it is removed first to avoid a

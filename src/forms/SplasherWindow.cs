@@ -109,6 +109,8 @@ namespace DralaRix.forms
 				fnt.Dispose();
 			bmp.Dispose();
 			timerInner.Stop();
+			// Mono does not close a disabled form.
+			Enabled = true;
 			Close();
 		}
 
