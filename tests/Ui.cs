@@ -63,9 +63,10 @@ namespace DralaRix.Tests
             if (!Home.StartsWith(Path.GetTempPath().TrimEnd('/')))
                 throw new InvalidOperationException("Run the tests with HOME set to a temporary folder (see README).");
             if (Directory.Exists(Path.Combine(Home, "DorlaVio"))) Directory.Delete(Path.Combine(Home, "DorlaVio"), true);
+            // Deepest first: Mono keeps a handle a key, and drops only the one of the key it deletes.
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\\DA\\SMLA\\1.0\\SET", false);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\\DA\\SMLA\\1.0", false);
             var registration = new Registration();
-            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\\DA", false);
-            registration = new Registration();
             if (activated) registration.SetActivation("1");
             if (cancelled) registration.DeactivateSubscription();
         }
