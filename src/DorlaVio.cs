@@ -441,11 +441,12 @@ namespace DralaRix
       dsTyped.Tables["Program"].Load(dsPrograms.Tables["Program"].CreateDataReader());
       dsPrograms = dsTyped;
 
-      dgvPrograms.DataSource = dsPrograms;
-      dgvPrograms.DataMember = "Program";
-
+      // Removed before binding again: Mono makes no new Run column while colChkRun is bound to Run.
       if (strOption == "Refresh")
         dgvPrograms.Columns.Remove("colChkRun");
+
+      dgvPrograms.DataSource = dsPrograms;
+      dgvPrograms.DataMember = "Program";
 
       DataGridViewCheckBoxColumn colChkRun = new DataGridViewCheckBoxColumn();
       colChkRun.Name = "colChkRun";

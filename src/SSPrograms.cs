@@ -164,12 +164,13 @@ namespace DralaRix
             dsTyped.Tables["Program"].Columns["Run"].DataType = typeof(bool);
             dsTyped.Tables["Program"].Load(dsPrograms.Tables["Program"].CreateDataReader());
             dsPrograms = dsTyped;
-            dgvPrograms.DataSource = dsPrograms;
-            dgvPrograms.DataMember = "Program";
             // Rebinding keeps the added checkbox column, so it is removed first to avoid a
-            // duplicate "colChkRun". Only pass "Refresh" once that column exists.
+            // duplicate "colChkRun" (and before binding, since Mono makes no new Run column while
+            // colChkRun is bound to Run). Only pass "Refresh" once that column exists.
             if (strOption == "Refresh")
                 dgvPrograms.Columns.Remove("colChkRun");
+            dgvPrograms.DataSource = dsPrograms;
+            dgvPrograms.DataMember = "Program";
 
             DataGridViewCheckBoxColumn colChkRun = new DataGridViewCheckBoxColumn();
             colChkRun.Name = "colChkRun";
