@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DralaRix.classes;
+using DralaRix.forms;
+using Xunit;
+
+namespace DralaRix.Tests
+{
+    public class RunTests
+    {
+        /// <summary>Always draws the same number, so that a "random" pick can be told.</summary>
+        class FixedRandom : Random
+        {
+            readonly int value;
+            public FixedRandom(int value) { this.value = value; }
+            public override int Next(int maxValue) => Math.Min(value, maxValue - 1);
+        }
+
+        /// <summary>One tick of the main loop; returns the picture of the splasher it showed.</summary>
+        static Size Tick(DorlaVio window, List<SplasherWindow> shown)
+        {
+            Ui.Click(window, "timerMainLoop_Tick");
+            var splasher = Application.OpenForms.OfType<SplasherWindow>().Except(shown).Single();
+            shown.Add(splasher);
+            Assert.True(splasher.Visible);
+            return Ui.Get<PictureBox>(splasher, "pbShow").Image.Size;
+        }
+
+        [Fact]
+        public void StartFlashesEachLineInTurnAndEachSplasherClosesItself()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                var window = Ui.Open();
+                var grid = Ui.Get<DataGridView>(window, "dgvPrograms");
+
+                foreach (DataGridViewRow row in grid.Rows) row.Cells["colChkRun"].Value = false;
+                using (var dialogs = new Dialogs())
+                {
+                    Ui.Click(window, "btnStart_Click");
+                    Assert.Equal("Please check at least one program to run.", dialogs.Messages.Single());
+                }
+                Assert.True(window.Visible);
+
+                foreach (DataGridViewRow row in grid.Rows) row.Cells["colChkRun"].Value = true;
+                Ui.Click(window, "btnStart_Click");
+                Assert.False(window.Visible);
+                Assert.True(Ui.Get<Timer>(window, "timerMainLoop").Enabled);
+                Assert.Equal(8000, Ui.Get<Timer>(window, "timerMainLoop").Interval);
+
+                // Rows: Confidence's three lines, then Calm's two lines and its picture (120x40).
+                var shown = new List<SplasherWindow>();
+                var sizes = Enumerable.Range(0, 7).Select(i => Tick(window, shown)).ToList();
+                Assert.Equal(new Size(120, 40), sizes[5]);
+                Assert.Equal(sizes[0], sizes[6]);
+                Assert.NotEqual(sizes[0], sizes[2]);
+                Assert.True(Ui.PumpUntil(() => shown.All(s => s.IsDisposed), 2000));
+            });
+        }
+
+        [Fact]
+        public void RandomOrderPicksTheRowAtRandom()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                var window = Ui.Open();
+                Ui.Get<RadioButton>(window, "rbRandomOrder").Checked = true;
+                Ui.Click(window, "btnStart_Click");
+                Ui.Set(window, "rnd", new FixedRandom(5));
+                var shown = new List<SplasherWindow>();
+                Assert.Equal(new Size(120, 40), Tick(window, shown));
+                Assert.Equal(new Size(120, 40), Tick(window, shown));
+            });
+        }
+
+        [Fact]
+        public void TheIdleCheckOpensTheScreensaverUnlessItIsOff()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                var window = Ui.Open();
+                uint idle = Win32.GetIdleTime();
+                Ui.Pump(300);
+                Assert.InRange(Win32.GetIdleTime() - idle, 250u, 5000u);
+
+                Ui.Get<RadioButton>(window, "rbSSUseCustom").Checked = true;
+                window.dsCfg.Tables[0].Rows[0]["SSStartAfter"] = "0";
+                string line = null;
+                using (var dialogs = new Dialogs(f =>
+                {
+                    if (!(f is Screensaver saver)) return;
+                    Assert.NotNull(saver.BackgroundImage);
+                    Assert.NotNull(Ui.Get<PictureBox>(saver, "pbMessage").Image);
+                    Assert.Equal(Screen.PrimaryScreen.Bounds.Size, saver.Size);
+                    line = (string) Ui.Get<DataSet>(saver, "dsSsRunnable").Tables[0].Rows[0]["Content"];
+                    Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
+                    Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 30, 30, 0));
+                }))
+                {
+                    Ui.Click(window, "timerSsChecker_Tick");
+                    Assert.IsType<Screensaver>(dialogs.Forms.Single());
+                    Assert.False(dialogs.Forms[0].Visible);
+                }
+                Assert.Equal("Relax.", line);
+                Assert.True(Ui.Get<Timer>(window, "timerSsChecker").Enabled);
+
+                Ui.Click(window, "tsmiScreensaver_Click");
+                window.dsCfg.Tables[0].Rows[0]["SSStartAfter"] = "0";
+                using (var dialogs = new Dialogs())
+                {
+                    Ui.Click(window, "timerSsChecker_Tick");
+                    Ui.Pump(300);
+                    Assert.Empty(dialogs.Forms);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheCloseBoxHidesToTheTrayAndRestoreBringsItBack()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                var window = Ui.Open();
+                using (var dialogs = new Dialogs())
+                {
+                    window.Close();
+                    Ui.Pump(200);
+                    Assert.Empty(dialogs.Messages);
+                }
+                Assert.False(window.IsDisposed);
+                Assert.False(window.Visible);
+                Assert.True(Ui.Get<NotifyIcon>(window, "notifyDorlaVio").Visible);
+
+                Ui.Click(window, "tsmiRestore_Click");
+                Assert.True(window.Visible);
+                window.Close();
+                Ui.Call(window, "notifyDorlaVio_MouseDoubleClick", window, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
+                Assert.True(window.Visible);
+            });
+        }
+    }
+}
