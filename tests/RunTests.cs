@@ -97,8 +97,9 @@ namespace DralaRix.Tests
                 {
                     if (!(f is Screensaver saver)) return;
                     Assert.NotNull(saver.BackgroundImage);
-                    Assert.NotNull(Ui.Get<PictureBox>(saver, "pbMessage").Image);
-                    Assert.Equal(Screen.PrimaryScreen.Bounds.Size, saver.Size);
+                    var message = Ui.Get<PictureBox>(saver, "pbMessage");
+                    Assert.Equal(message.Image.Size, message.Size);
+                    Assert.Equal(Screen.PrimaryScreen.Bounds, saver.Bounds);
                     line = (string) Ui.Get<DataSet>(saver, "dsSsRunnable").Tables[0].Rows[0]["Content"];
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 30, 30, 0));

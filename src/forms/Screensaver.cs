@@ -61,8 +61,6 @@ namespace DralaRix.forms
             // picture box moves every 10 ms.
             this.SetStyle(System.Windows.Forms.ControlStyles.OptimizedDoubleBuffer | System.Windows.Forms.ControlStyles.AllPaintingInWmPaint | System.Windows.Forms.ControlStyles.UserPaint, true);
             rectBounds = System.Windows.Forms.Screen.AllScreens[0].Bounds;
-            // Covers the screen also where no window manager applies the Maximized state.
-            this.Bounds = rectBounds;
 
             // SSChangeEvery is in minutes and is converted to milliseconds. For example, 5 becomes
             // 5 * 1000 * 60 = 300000. A value of 0 makes the Timer.Interval assignment below
@@ -464,6 +462,10 @@ namespace DralaRix.forms
         {
             blnPosIsRunning = true;
             blnAffirmationIsRunning = true;
+            // Covers the screen also where no window manager applies the Maximized state, and sizes
+            // the first picture, which Mono's AutoSize skips while the handle does not exist yet.
+            this.Bounds = rectBounds;
+            pbMessage.Size = pbMessage.Image.Size;
         }
 
         private void Screensaver_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
