@@ -49,8 +49,6 @@ namespace DralaRix
 
             txtTitle.Text = strProgramTitle;
             DataSet dsContent = objPrograms.GetProgramContent(intProgramId, isMainProgram);
-            if (dsContent.Tables.Count < 1)
-                return;
 
             for (int i = 0; i < dsContent.Tables[0].Rows.Count; i++)
             {
@@ -148,11 +146,7 @@ namespace DralaRix
         /// </summary>
         private bool SaveLinePicture(int intLine, int intLineId)
         {
-            int intStart = rtbProgramText.GetFirstCharIndexFromLine(intLine);
-            if (intStart < 0)
-                return false;
-
-            rtbProgramText.Select(intStart, 1);
+            rtbProgramText.Select(rtbProgramText.GetFirstCharIndexFromLine(intLine), 1);
             if ((rtbProgramText.SelectionType & RichTextBoxSelectionTypes.Object) == 0)
                 return false;
 
