@@ -1459,8 +1459,11 @@ namespace DralaRix
 
     private void tsmiExit_Click(object sender, EventArgs e)
     {
-      // Mono raises OnClosing on Application.Exit too, which would otherwise only hide the form.
+      // The flag lets the close through OnClosing, which would otherwise only hide the form. The
+      // form is closed first so that OnClosed disposes the tray icon: Mono's Application.Exit
+      // raises OnClosing but not OnClosed, and leaves the icon to a finalizer that hangs.
       systemShutdown = true;
+      Close();
       Application.Exit();
     }
 

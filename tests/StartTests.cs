@@ -17,6 +17,7 @@ namespace DralaRix.Tests
                 Ui.Fresh(activated: false);
                 DorlaVio window = null;
                 string every = null, background = null, titles = null, error = null;
+                int trayDisposedOn = -1;
                 var timer = new Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
@@ -25,6 +26,7 @@ namespace DralaRix.Tests
                         if (f is DorlaVio d && window == null && d.Visible)
                         {
                             window = d;
+                            Ui.Get<NotifyIcon>(d, "notifyDorlaVio").Disposed += (n, a) => trayDisposedOn = Environment.CurrentManagedThreadId;
                             every = Ui.Get<TextBox>(d, "txtDisplayEvery").Text;
                             background = Ui.Get<Label>(d, "lblSSBg").Text;
                             titles = string.Join(",", Ui.Get<DataGridView>(d, "dgvPrograms").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Title"].Value));
@@ -53,6 +55,7 @@ namespace DralaRix.Tests
                 Assert.Equal("Calm,Confidence", titles);
                 Assert.Equal("boom", error);
                 Assert.True(window.IsDisposed);
+                Assert.Equal(Environment.CurrentManagedThreadId, trayDisposedOn);
             });
         }
     }
