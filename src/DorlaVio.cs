@@ -970,7 +970,11 @@ namespace DralaRix
           string imgPath = Utility.GenerateImageFilePath(Convert.ToInt32(dsRunnable.Tables[0].Rows[intCurrId]["ProgId"].ToString()),
                                                                Convert.ToInt32(dsRunnable.Tables[0].Rows[intCurrId]["LineId"].ToString()), true);
 
-          var bmpImage = new Bitmap(imgPath.Replace('\\', Path.DirectorySeparatorChar));
+          // Shown as a 32bpp copy: under Mono a PictureBox draws nothing of a 24bpp picture, such
+          // as a jpg, that fills it exactly.
+          Bitmap bmpImage;
+          using (var bmpFile = new Bitmap(imgPath.Replace('\\', Path.DirectorySeparatorChar)))
+            bmpImage = new Bitmap(bmpFile);
 
           //Create and display splasher
           var splasher = new SplasherWindow(iDuration, bmpImage, pg.intX, pg.intY, fContrast, pg.intScreenWidth, pg.intScreenHeight);

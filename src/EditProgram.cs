@@ -115,15 +115,19 @@ namespace DralaRix
             tblLines.Columns.Add("Content", typeof(string));
 
             string[] strLines = rtbProgramText.Lines;
+            // The character index where line i starts, counted over the lines themselves: a
+            // wrapped line is one line here but several display lines in the editor.
+            int intLineStart = 0;
             for (int i = 0; i < strLines.Length; i++)
             {
                 int intLineId = i + 1;
-                if (SaveLinePicture(i, intLineId))
+                if (SaveLinePicture(intLineStart, intLineId))
                     tblLines.Rows.Add(new object[] { intLineId.ToString(), "Image", "" });
                 else if (strLines[i].Trim() == "")
                     tblLines.Rows.Add(new object[] { intLineId.ToString(), "Empty", "" });
                 else
                     tblLines.Rows.Add(new object[] { intLineId.ToString(), "Text", strLines[i] });
+                intLineStart += strLines[i].Length + 1;
             }
             dsContent.AcceptChanges();
 
@@ -144,9 +148,9 @@ namespace DralaRix
         /// A line that starts with an embedded picture is an Image line. The picture is copied
         /// out through the clipboard and saved as a jpg where GenerateImageFilePath points.
         /// </summary>
-        private bool SaveLinePicture(int intLine, int intLineId)
+        private bool SaveLinePicture(int intLineStart, int intLineId)
         {
-            rtbProgramText.Select(rtbProgramText.GetFirstCharIndexFromLine(intLine), 1);
+            rtbProgramText.Select(intLineStart, 1);
             if ((rtbProgramText.SelectionType & RichTextBoxSelectionTypes.Object) == 0)
                 return false;
 

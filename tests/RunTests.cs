@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DralaRix.classes;
@@ -48,6 +49,7 @@ namespace DralaRix.Tests
                 Assert.True(window.Visible);
 
                 foreach (DataGridViewRow row in grid.Rows) row.Cells["colChkRun"].Value = true;
+                Ui.Get<TextBox>(window, "txtDisplayFor").Text = "1000";
                 Ui.Click(window, "btnStart_Click");
                 Assert.False(window.Visible);
                 Assert.True(Ui.Get<Timer>(window, "timerMainLoop").Enabled);
@@ -55,8 +57,11 @@ namespace DralaRix.Tests
 
                 // Rows: Confidence's three lines, then Calm's two lines and its picture (120x40).
                 var shown = new List<SplasherWindow>();
-                var sizes = Enumerable.Range(0, 7).Select(i => Tick(window, shown)).ToList();
+                var sizes = Enumerable.Range(0, 6).Select(i => Tick(window, shown)).ToList();
                 Assert.Equal(new Size(120, 40), sizes[5]);
+                var picture = Ui.Get<PictureBox>(shown[5], "pbShow");
+                Assert.True(Ui.PumpUntil(() => Ui.ScreenColour(picture) == Ui.PictureColour, 800));
+                sizes.Add(Tick(window, shown));
                 Assert.Equal(sizes[0], sizes[6]);
                 Assert.NotEqual(sizes[0], sizes[2]);
                 Assert.True(Ui.PumpUntil(() => shown.All(s => s.IsDisposed), 2000));
@@ -120,6 +125,36 @@ namespace DralaRix.Tests
                     Ui.Pump(300);
                     Assert.Empty(dialogs.Forms);
                 }
+            });
+        }
+
+        [Fact]
+        public void TheScreensaverDrawsItsFirstPictureLine()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                var window = Ui.Open();
+                // The screensaver program's first line becomes a picture line.
+                string folder = Path.Combine(Ui.Data, "screensaver", "programs", "1");
+                File.Copy(Ui.Picture, Path.Combine(folder, "1_1.jpg"));
+                var content = new DataSet();
+                content.ReadXml(Path.Combine(folder, "1.xml"));
+                content.Tables[0].Rows[0]["Type"] = "Image";
+                content.WriteXml(Path.Combine(folder, "1.xml"));
+
+                Ui.Get<RadioButton>(window, "rbSSUseCustom").Checked = true;
+                window.dsCfg.Tables[0].Rows[0]["SSStartAfter"] = "0";
+                bool drawn = false;
+                using (var dialogs = new Dialogs(f =>
+                {
+                    if (!(f is Screensaver saver)) return;
+                    var message = Ui.Get<PictureBox>(saver, "pbMessage");
+                    drawn = Ui.PumpUntil(() => Ui.ScreenColour(message) == Ui.PictureColour, 1000);
+                    saver.Close();
+                }))
+                    Ui.Click(window, "timerSsChecker_Tick");
+                Assert.True(drawn);
             });
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -141,6 +142,21 @@ namespace DralaRix.Tests
         }
 
         public static void Click(object form, string handler) => Call(form, handler, form, EventArgs.Empty);
+
+        /// <summary>The colour that the screen shows at the middle of the control.</summary>
+        public static Color ScreenColour(Control control)
+        {
+            using (var shot = new Bitmap(1, 1))
+            {
+                using (var graphics = Graphics.FromImage(shot))
+                    graphics.CopyFromScreen(control.PointToScreen(new Point(control.Width / 2, control.Height / 2)), Point.Empty, new Size(1, 1));
+                return shot.GetPixel(0, 0);
+            }
+        }
+
+        /// <summary>The bundled picture of Calm's third line, and its colour.</summary>
+        public static string Picture => Path.Combine(Data, "programs", "2", "2_3.jpg");
+        public static Color PictureColour { get { using (var picture = new Bitmap(Picture)) return picture.GetPixel(60, 20); } }
     }
 
     /// <summary>

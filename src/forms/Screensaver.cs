@@ -129,7 +129,10 @@ namespace DralaRix.forms
                     string strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[0]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[0]["LineId"].ToString()), blnIsMainProgram);
                     // FromFile returns an Image. The cast throws if the file loads as a metafile
                     // rather than a bitmap.
-                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                    // Shown as a 32bpp copy: under Mono a PictureBox draws nothing of a 24bpp picture,
+                    // such as a jpg, that fills it exactly.
+                    using (var bmpFile = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                        bmp = new System.Drawing.Bitmap(bmpFile);
                     pbMessage.Image = bmp;
 
                     lblProgLine.Text = "bmp Prog: " + dsSsRunnable.Tables[0].Rows[0]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[0]["LineId"].ToString();
@@ -310,7 +313,8 @@ namespace DralaRix.forms
                 else if (dsSsRunnable.Tables[0].Rows[intCounter]["Type"].ToString() == "Image")
                 {
                     strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString()), blnIsMainProgram);
-                    bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                    using (var bmpFile = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                        bmp = new System.Drawing.Bitmap(bmpFile);
                     pbMessage.Image = null;
                     pbMessage.Image = bmp;
                     lblProgLine.Text = "tick bmp Prog: " + dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString();
@@ -521,7 +525,8 @@ namespace DralaRix.forms
             else if (dsSsRunnable.Tables[0].Rows[intCounter]["Type"].ToString() == "Image")
             {
                 strImageLocation = Utility.GenerateImageFilePath(System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString()), System.Convert.ToInt32(dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString()), blnIsMainProgram);
-                bmp = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                using (var bmpFile = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromFile(strImageLocation.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                    bmp = new System.Drawing.Bitmap(bmpFile);
                 pbMessage.Image = null;
                 pbMessage.Image = bmp;
                 lblProgLine.Text = "tick bmp Prog: " + dsSsRunnable.Tables[0].Rows[intCounter]["ProgId"].ToString() + " Line: " + dsSsRunnable.Tables[0].Rows[intCounter]["LineId"].ToString();
