@@ -68,8 +68,8 @@ namespace DralaRix
                 // folder name forms a path, e.g. "C:\a" becomes "C:\a\".
                 SourcePath = SourcePath.EndsWith(@"\") ? SourcePath : SourcePath + @"\";
                 DestinationPath = DestinationPath.EndsWith(@"\") ? DestinationPath : DestinationPath + @"\";
-                // The source's ACL is changed before the existence check, so a missing or locked
-                // source throws here and the method returns false.
+                // The source's ACL is changed before the existence check, so a missing source
+                // throws here and the method returns false.
                 FolderACL(SourcePath);
                 if (Directory.Exists(SourcePath))
                 {
@@ -87,9 +87,9 @@ namespace DralaRix
                     {
                         DirectoryInfo drinfo = new DirectoryInfo(drs);
                         // Each subfolder is copied recursively and creates its own destination
-                        // folder.
+                        // folder; a failed subfolder ends the copy with false.
                         if (CopyDirectory(drs, DestinationPath + drinfo.Name, overwriteexisting) == false)
-                            ret = false;
+                            return false;
                     }
                 }
                 ret = true;
@@ -111,12 +111,21 @@ namespace DralaRix
             DataSet dsCfg = new DataSet();
 
             // The existing file is read so the table keeps its columns; the defaults below only
-            // overwrite values and need every named column and a first row to exist.
-            dsCfg.ReadXml(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\config.xml");
-
-            if (dsCfg.Tables.Count < 1)
+            // overwrite values and need every named column and a first row to exist. A missing,
+            // unreadable or empty file leaves them to the bundled config.xml beside the executable.
+            try
             {
-                dsCfg.Tables.Add();
+                dsCfg.ReadXml(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\config.xml");
+            }
+            catch (Exception)
+            {
+                dsCfg = new DataSet();
+            }
+
+            if (dsCfg.Tables.Count < 1 || dsCfg.Tables[0].Rows.Count < 1)
+            {
+                dsCfg = new DataSet();
+                dsCfg.ReadXml(Application.StartupPath + @"\data\config.xml");
             }
             DataRow dr = dsCfg.Tables[0].Rows[0];
 
@@ -177,9 +186,15 @@ namespace DralaRix
             // files and subfolders but not to the folder itself.
             FileSystemAccessRule TuserRights = new FileSystemAccessRule(user, Rights, inheritanceFlags, PropagationFlags.InheritOnly, AccessControlType.Allow);
             dSecurity.ModifyAccessRule(AccessControlModification.Add, TuserRights, out modified);
-            // The rules only take effect here; this throws if the folder is missing or its ACL
-            // cannot be changed.
-            dInfo.SetAccessControl(dSecurity);
+            // The rules only take effect here. A user who may not change the folder's ACL, as in a
+            // protected install folder, can still read it, so the folder is then left as it is.
+            try
+            {
+                dInfo.SetAccessControl(dSecurity);
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
         }
         /// <summary>
         /// Gets the configuration DataSet by querying the config.xml file.
@@ -198,7 +213,9 @@ namespace DralaRix
                 {
                     Directory.CreateDirectory(MyFolerPath);
                     MyFolerPath = MyFolerPath + @"\data";
-                    CopyDirectory(ResourcePath, MyFolerPath, true);
+                    // A failed copy is undone, so that the next start copies the data again.
+                    if (CopyDirectory(ResourcePath, MyFolerPath, true) == false)
+                        Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio", true);
 
                 }
                 string filename = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\config.xml";
@@ -260,6 +277,7 @@ namespace DralaRix
                 else
                 {
                     key.SetValue("DorlaVio", Application.ExecutablePath.ToString());
+                    key.Close();
                 }
             }
             else
@@ -271,6 +289,7 @@ namespace DralaRix
                 {
                     // Passing false means an absent value is not an error.
                     key.DeleteValue("DorlaVio", false);
+                    key.Close();
                 }
             }
         }

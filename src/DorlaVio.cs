@@ -359,13 +359,13 @@ namespace DralaRix
       DataRow drCfg;
       try
       {
-        // Any failure to reach row 0 is rethrown as a plain Exception carrying the original's
+        // Any failure to reach row 0 is rethrown as a plain Exception carrying the original as its
         // inner exception.
         drCfg = dsCfg.Tables[0].Rows[0];
       }
       catch (Exception ex)
       {
-        throw new Exception("Error occurred while retrieving table from config", ex.InnerException);
+        throw new Exception("Error occurred while retrieving table from config", ex);
       }
 
       //Time Settings
@@ -614,7 +614,9 @@ namespace DralaRix
     {
       string strFileName = trackImages.Value + ".jpg";
       string strPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\screensaver\images\" + strFileName;
+      Image imgOld = pbSSBg.Image;
       pbSSBg.Image = Image.FromFile(strPath.Replace('\\', Path.DirectorySeparatorChar));
+      if (imgOld != null) imgOld.Dispose();
       lblSSBg.Text = htSSBgs[strFileName].ToString();
     }
 
@@ -804,6 +806,8 @@ namespace DralaRix
       TestSplash f = new TestSplash(bmpTest, contrast, duration);
       f.Location = (Point) pbTest.PointToScreen(pbTest.Location);
       f.ShowDialog();
+      f.Dispose();
+      timerTest.Start();
     }
 
     private void btnNewProgram_Click(object sender, EventArgs e)
@@ -820,13 +824,14 @@ namespace DralaRix
       {
         MessageBox.Show("Program Cancelled");
       }
+      frm.Dispose();
     }
 
     private void btnEditProgram_Click(object sender, EventArgs e)
     {
       if (lblCurrSelProg.Text != "...")
       {
-        string[] strIdTitle = lblCurrSelProg.Text.Split('#');
+        string[] strIdTitle = lblCurrSelProg.Text.Split(new[] { '#' }, 2);
         EditProgram frm = new EditProgram();
         frm.intProgramId = int.Parse(strIdTitle[0]);
         frm.strProgramTitle = strIdTitle[1];
@@ -840,6 +845,7 @@ namespace DralaRix
         {
           MessageBox.Show("Program Cancelled");
         }
+        frm.Dispose();
       }
       else
       {
@@ -852,11 +858,12 @@ namespace DralaRix
     {
       if (lblCurrSelProg.Text != "...")
       {
-        string[] strIdTitle = lblCurrSelProg.Text.Split('#');
+        string[] strIdTitle = lblCurrSelProg.Text.Split(new[] { '#' }, 2);
 
         if (MessageBox.Show("Are you sure you want to delete the Program \"" + strIdTitle[1] + "\"?", "Confirm Delete", MessageBoxButtons.OKCancel) == DialogResult.OK)
         {
           objPrograms.DeleteProgram(strIdTitle[0], true);
+          lblCurrSelProg.Text = "...";
           MessageBox.Show("Program \"" + strIdTitle[1] + "\" has been deleted.");
           DisplayPrograms("Refresh");
         }
@@ -904,16 +911,16 @@ namespace DralaRix
     private void timerMainLoop_Tick(object sender, EventArgs e)
     {
       // Other handlers, such as tsmiRestore_Click and DorlaVio_Shown, only clear blnRunning. The
-      // timer then stops itself here on its next tick.
-      if (!blnRunning)
+      // timer then stops itself here on its next tick, as it does when no line is runnable, as
+      // after Cancel or Resume with no program ticked.
+      if (!blnRunning || dsRunnable.Tables[0].Rows.Count < 1)
       {
         timerMainLoop.Stop();
       }
       else
       {
         // intLoops wraps to 0 once it reaches the row count. With 3 runnable rows it shows rows 0,
-        // 1, 2, 0, and so on. btnStart_Click starts the timer only after checking that at least
-        // one program is selected to run.
+        // 1, 2, 0, and so on.
         if (intLoops >= dsRunnable.Tables[0].Rows.Count)
         {
           intLoops = 0;
@@ -1115,8 +1122,8 @@ namespace DralaRix
       if (blnRunning)
       {
         timerMainLoop.Start();
-        timerSsChecker.Start();
       }
+      timerSsChecker.Start();
     }
 
     /// <summary>
@@ -1361,6 +1368,7 @@ namespace DralaRix
       {
         MessageBox.Show(exX.Message + "\n\n" + exX.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
         Application.Exit();
+        return;
       }
 
       // The named mutex decides which process owns the app. isOnlyInstance is true only when this
@@ -1403,6 +1411,8 @@ namespace DralaRix
           Application.Exit();
           GC.Collect();
         }
+        // This keeps the mutex reachable, and so held, while the window runs.
+        GC.KeepAlive(mutex);
       }
       else // there is already at least one instance of the app
       {

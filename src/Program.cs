@@ -90,9 +90,9 @@ namespace DralaRix
             catch (Exception exp)
             {
                 MessageBox.Show(exp.Message + "\n\n" + exp.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
-                // Application.Exit does not return from Main; execution continues below with
-                // created still false.
+                // Application.Exit does not return from Main, so Main returns here itself.
                 Application.Exit();
+                return;
             }
             
             // If we created the Mutex, there is no pre-existing instance
@@ -115,6 +115,8 @@ namespace DralaRix
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new DorlaVio());
+                // This keeps appMutex reachable, and so held, while the window runs.
+                GC.KeepAlive(appMutex);
 
             }
                 // The mutex exists and is owned by a pre-existing instance
@@ -124,7 +126,7 @@ namespace DralaRix
                 try
                 {
                     IntPtr handle = IntPtr.Zero;
-                    string mappingName = @"Local\sharedDorlavio";
+                    string mappingName = @"Local\sharedMemoryDorlavio";
                     lock (typeof(DorlaVio))
                     {
                         handle = MemoryMappedFile.ReadHandle(mappingName);

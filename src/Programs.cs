@@ -27,13 +27,15 @@ namespace DralaRix
 			else
 				xmlPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\screensaver\programs\programs.xml";
 					
-			FileStream fs = new FileStream(xmlPath, FileMode.Open);
-			XmlTextReader reader = new XmlTextReader(fs);
-			// Null resolver keeps the reader from fetching DTDs or external entities named in the
-			// user-editable file.
-			reader.XmlResolver = null;
+			XmlTextReader reader = null;
 			try
 			{
+				// Opened inside the try, so that a missing file also falls back to the defaults.
+				FileStream fs = new FileStream(xmlPath, FileMode.Open);
+				reader = new XmlTextReader(fs);
+				// Null resolver keeps the reader from fetching DTDs or external entities named in
+				// the user-editable file.
+				reader.XmlResolver = null;
 				dsPrograms.ReadXml(reader);
 
 				// An empty first table counts as a failed load. A file with no tables throws on
@@ -51,7 +53,8 @@ namespace DralaRix
 			}
 			finally
 			{
-				reader.Close();
+				if(reader != null)
+					reader.Close();
 			}
 			
 			// Marks all rows unchanged, so callers start from a clean state whichever branch
@@ -257,8 +260,14 @@ namespace DralaRix
 			XmlTextReader reader = new XmlTextReader(fs);
 			reader.XmlResolver = null;
 
-			dsProgram.ReadXml(reader);
-			reader.Close();
+			try
+			{
+				dsProgram.ReadXml(reader);
+			}
+			finally
+			{
+				reader.Close();
+			}
 
 			return dsProgram;
 		}
@@ -552,17 +561,23 @@ namespace DralaRix
 				XmlTextReader reader = new XmlTextReader(fs);
 				reader.XmlResolver = null;
 
-				dsAContent.ReadXml(reader);
-
-				//Create the new contentss table		
-				foreach(DataRow contentRow in dsAContent.Tables[0].Rows)
+				try
 				{
-					intNextId++;
-					contentTable.Rows.Add( new object[] {intNextId, intProgramId, contentRow["Id"],contentRow["Type"], contentRow["Content"]} );
-				}
+					dsAContent.ReadXml(reader);
 
-				dsProgramsToRun.AcceptChanges();
-				reader.Close();
+					//Create the new contentss table		
+					foreach(DataRow contentRow in dsAContent.Tables[0].Rows)
+					{
+						intNextId++;
+						contentTable.Rows.Add( new object[] {intNextId, intProgramId, contentRow["Id"],contentRow["Type"], contentRow["Content"]} );
+					}
+
+					dsProgramsToRun.AcceptChanges();
+				}
+				finally
+				{
+					reader.Close();
+				}
 			}
 			
 			return dsProgramsToRun;

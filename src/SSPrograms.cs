@@ -210,11 +210,14 @@ namespace DralaRix
 
         private void dgvPrograms_CellClick(object sender, DataGridViewCellEventArgs e)
         {
+            // A header click on an empty list has no row to take.
+            if (dgvPrograms.CurrentRow == null)
+                return;
             String strId = dgvPrograms.CurrentRow.Cells[1].Value.ToString();
             String strTitle = dgvPrograms.CurrentRow.Cells[2].Value.ToString();
 
-            // The hidden label stores the selection as "Id#Title". Edit and delete split it on
-            // '#', and "..." means nothing has been chosen yet.
+            // The hidden label stores the selection as "Id#Title". Edit and delete split it at the
+            // first '#', and "..." means nothing has been chosen yet.
             lblCurrSelProg.Text = strId + "#" + strTitle;
 
         }
@@ -233,6 +236,7 @@ namespace DralaRix
             {
                 MessageBox.Show("Screensaver program cancelled");
             }
+            frmEditProgram.Dispose();
 
 
         }
@@ -244,7 +248,7 @@ namespace DralaRix
                 {
                     EditProgram frmEditProgram = new EditProgram();
                     string[] strarray;
-                    strarray = lblCurrSelProg.Text.Split('#');
+                    strarray = lblCurrSelProg.Text.Split(new[] { '#' }, 2);
                     frmEditProgram.intProgramId = int.Parse(strarray[0]);
                     frmEditProgram.strProgramTitle = strarray[1];
                     frmEditProgram.isMainProgram = false;
@@ -257,6 +261,7 @@ namespace DralaRix
                     {
                         MessageBox.Show("Screensaver program cancelled.");
                     }
+                    frmEditProgram.Dispose();
 
 
                 }
@@ -273,10 +278,11 @@ namespace DralaRix
             if (lblCurrSelProg.Text != "...")
             {
                 string[] strarray;
-                strarray = lblCurrSelProg.Text.Split('#');
+                strarray = lblCurrSelProg.Text.Split(new[] { '#' }, 2);
                 if (MessageBox.Show("Are you sure you want to delete the Program \"" + strarray[1] + "\"?", "Confirm Delete", MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
                     objPrograms.DeleteProgram(strarray[0], false);
+                    lblCurrSelProg.Text = "...";
                     MessageBox.Show("Screensaver Program \"" + strarray[1] + "\" has been deleted.");
                     DisplaySSPrograms("Refresh");
                 }

@@ -109,7 +109,17 @@ namespace DralaRix
                 rtbProgramText.SelectionStart = rtbProgramText.GetFirstCharIndexFromLine(i);
                 rtbProgramText.SelectionLength = 1;
                 if (rtbProgramText.SelectionType == RichTextBoxSelectionTypes.Empty)
-                    rtbProgramText.Lines[i].Remove(0, 0);
+                {
+                    // The line breaks that end the text are cut in the box itself, so that pictures
+                    // stay; the lines after them are gone, so the loop ends.
+                    string strText = rtbProgramText.Text;
+                    int intEnd = strText.Length;
+                    while (intEnd > 0 && strText[intEnd - 1] == '\n')
+                        intEnd--;
+                    rtbProgramText.Select(intEnd, strText.Length - intEnd);
+                    rtbProgramText.SelectedText = "";
+                    break;
+                }
             }
 
         }
@@ -260,6 +270,10 @@ namespace DralaRix
                 stringFormat.Alignment = StringAlignment.Far;
 
             gfxRasterBuffer.DrawString(strText, softPadFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
+            gfxRasterBuffer.Dispose();
+            sldBrshFGCol.Dispose();
+            sldBrshBGCol.Dispose();
+            stringFormat.Dispose();
 
             // The canvas is 24bpp and was filled black, so the corner pixel is normally black and
             // every black pixel becomes transparent. That includes glyph pixels drawn in black and
@@ -384,6 +398,10 @@ namespace DralaRix
                 stringFormat.Alignment = StringAlignment.Far;
 
             gfxRasterBuffer.DrawString(strText, softPadFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
+            gfxRasterBuffer.Dispose();
+            sldBrshFGCol.Dispose();
+            sldBrshBGCol.Dispose();
+            stringFormat.Dispose();
 
             // As in the other overload, the colour at the corner is made transparent. The blended
             // foreground only survives where it differs from pure black, so very low opacity can
@@ -421,6 +439,7 @@ namespace DralaRix
             imgAttributes.SetColorMatrix(mtxColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
             gfxPic.DrawImage(imgPic, new Rectangle(0, 0, bmpPic.Width, bmpPic.Height), 0, 0, imgPic.Width, imgPic.Height, GraphicsUnit.Pixel, imgAttributes);
             gfxPic.Dispose();
+            imgAttributes.Dispose();
             return bmpPic;
         }
     }

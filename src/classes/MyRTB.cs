@@ -45,7 +45,9 @@ namespace DralaRix.classes
                         break;
                 }
             }
-            return flag;
+            // A refused paste ends here; any other key also goes to the context menu and the
+            // form's shortcuts.
+            return flag || base.ProcessCmdKey(ref msg, keyData);
         }
 
         protected int getReg()

@@ -140,20 +140,20 @@ namespace DralaRix.forms
             }
             else
             {
-                // no affirmations available to display so exit
+                // no affirmations available to display so exit. The form closes as it loads: a
+                // Close here would dispose it before ShowDialog, and no timer starts.
                 this.DialogResult = System.Windows.Forms.DialogResult.OK;
-                this.Close();
+                this.Load += delegate { this.Close(); };
+                return;
             }
 
             // The cursor stays hidden until the first mouse event reaches OnMouseEvent.
             System.Windows.Forms.Cursor.Hide();
             TopMost = true;
 
-            // Two timers advance intCounter. This one fires on its own interval, while
-            // timerPosChange_Tick sums its 10 ms ticks up to the same total. With 5 minutes, that
-            // is 30000 ticks.
+            // Only timerPosChange_Tick advances intCounter: it sums its 10 ms ticks up to the
+            // change interval. With 5 minutes, that is 30000 ticks.
             timerAffirmationChange.Interval = intChangeInterval;
-            timerAffirmationChange.Start();
             timerPosChange.Start();
         }
         /// <summary>
@@ -269,6 +269,9 @@ namespace DralaRix.forms
             {
                 intChangeTime = 0;
                 timerPosChange.Stop();
+                // The shown row's bitmap is released before the next one replaces it.
+                pbMessage.Image = null;
+                bmp.Dispose();
 
                 intCounter += 1;
                 // The counter wraps around. With 3 rows, it goes 1, 2, 0, 1 and so on.
@@ -280,6 +283,8 @@ namespace DralaRix.forms
                 string strImageLocation = "";
                 if (dsSsRunnable.Tables[0].Rows[intCounter]["Type"].ToString() == "Text")
                 {
+                    if (fnt != null)
+                        fnt.Dispose();
                     fnt = Utility.GenerateFont(
                         dsConfig.Tables[0].Rows[0]["SSFontName"].ToString(),
                         float.Parse(dsConfig.Tables[0].Rows[0]["SSFontSize"].ToString()),
@@ -332,8 +337,8 @@ namespace DralaRix.forms
         }
         private void btnPlay_Click(object sender, System.EventArgs e)
         {
-            // blnPosIsRunning is set in Screensaver_Shown and cleared in Screensaver_FormClosing,
-            // not by this button.
+            // blnPosIsRunning is set in Screensaver_Shown, cleared in Screensaver_FormClosing, and
+            // turned over by this button.
             if (!blnPosIsRunning)
             {
                 timerPosChange.Start();
@@ -342,6 +347,7 @@ namespace DralaRix.forms
             {
                 timerPosChange.Stop();
             }
+            blnPosIsRunning = !blnPosIsRunning;
         }
         #region Windows Form Designer generated code
 
@@ -469,7 +475,9 @@ namespace DralaRix.forms
             // Covers the screen also where no window manager applies the Maximized state, and sizes
             // the first picture, which Mono's AutoSize skips while the handle does not exist yet.
             this.Bounds = rectBounds;
-            pbMessage.Size = pbMessage.Image.Size;
+            // With no rows there is no picture, and the form is closing already.
+            if (pbMessage.Image != null)
+                pbMessage.Size = pbMessage.Image.Size;
         }
 
         private void Screensaver_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
@@ -490,7 +498,8 @@ namespace DralaRix.forms
 
         /// <summary>
         /// Same rotation as timerPosChange_Tick, except that Text rows reuse the existing fnt
-        /// instead of building a new one.
+        /// instead of building a new one. Its timer is not started, since timerPosChange_Tick
+        /// already changes the row.
         /// </summary>
         private void timerAffirmationChange_Tick(object sender, System.EventArgs e)
         {

@@ -25,8 +25,6 @@ namespace DralaRix.forms
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-
-			InitializeComponent();
 		}
 
 		public SplasherWindow(int intInterval,string strText,int intX,int intY,double dblOpacity,string strFontName,float fltFontSize,string strFontColor,bool isBold,bool isItalic,bool isUnderline,bool isStrikeOut,int intScreenWidth,int intScreenHeight)
@@ -38,7 +36,7 @@ namespace DralaRix.forms
 
 			// Interval is in milliseconds and must be at least 1, or the Timer throws.
 			timerInner.Interval = intInterval;
-			fnt = Utility.GenerateFont(strFontName,fltFontSize,strFontColor,false,true,false,false);
+			fnt = Utility.GenerateFont(strFontName,fltFontSize,strFontColor,isBold,isItalic,isUnderline,isStrikeOut);
 			bmp = Utility.Rasterize(strText,fnt,strFontColor,"whilte","Random",this);
 			pbShow.Image = bmp;
             
@@ -104,10 +102,12 @@ namespace DralaRix.forms
 		{
 			// Detach the image first so the PictureBox never paints a disposed bitmap.
 			pbShow.Image = null;
-			// Only the text constructor creates a font; here it is null.
-			if(!isImageOnly)
+			// Only the text constructor creates a font, and the parameterless one neither a font
+			// nor a bitmap.
+			if(fnt != null)
 				fnt.Dispose();
-			bmp.Dispose();
+			if(bmp != null)
+				bmp.Dispose();
 			timerInner.Stop();
 			// Mono does not close a disabled form.
 			Enabled = true;
