@@ -235,7 +235,8 @@ namespace DralaRix
 				writer.Formatting = System.Xml.Formatting.Indented;
 				writer.WriteStartDocument();
 
-				dsPrograms.WriteXml(writer);
+				// The schema keeps the table in the file when its last program is deleted.
+				dsPrograms.WriteXml(writer, XmlWriteMode.WriteSchema);
 				writer.WriteEndDocument();
 			}
 			catch( Exception e)

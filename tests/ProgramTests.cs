@@ -50,7 +50,7 @@ namespace DralaRix.Tests
                     Assert.Equal("Please choose a program first.", dialogs.Messages.Single());
                 }
 
-                using (var dialogs = new Dialogs(Edit("Focus", "I focus.\n\nI finish.")))
+                using (var dialogs = new Dialogs(Edit("Focus", "I focus.\n\nI finish.\n\n")))
                 {
                     Ui.Click(window, "btnNewProgram_Click");
                     Assert.Equal("Program Saved", dialogs.Messages.Single());
@@ -122,6 +122,35 @@ namespace DralaRix.Tests
                     Assert.Single(dialogs.Forms);
                 }
                 Assert.Equal(new[] { "2" }, new Programs().GetRunnablePrograms(false).Tables[0].Rows.Cast<DataRow>().Select(r => r["Id"]));
+
+                // Deleting every program leaves an empty list, whose header can still be clicked.
+                list = new SSPrograms();
+                list.Show();
+                foreach (var title in new[] { "Relaxation", "Sleep" })
+                {
+                    Select(list, title);
+                    using (new Dialogs()) Ui.Click(list, "btnDeleteProgram_Click");
+                }
+                var empty = Ui.Get<DataGridView>(list, "dgvPrograms");
+                Assert.Equal(0, empty.Rows.Count);
+                Ui.Call(list, "dgvPrograms_CellClick", empty, new DataGridViewCellEventArgs(2, -1));
+            });
+        }
+
+        [Fact]
+        public void AMissingProgramsFileGivesTheDefaults()
+        {
+            Ui.Run(() =>
+            {
+                Ui.Fresh(activated: true);
+                Ui.Open();
+                File.Delete(Path.Combine(Ui.Data, "programs", "programs.xml"));
+                using (var dialogs = new Dialogs())
+                {
+                    var programs = new Programs().GetPrograms(true);
+                    Assert.StartsWith("Loading failed for programs. Reverting to default.", dialogs.Messages.Single());
+                    Assert.Equal(new[] { "Confidence", "Calm" }, programs.Tables[0].Rows.Cast<DataRow>().Select(r => r["Title"]));
+                }
             });
         }
 

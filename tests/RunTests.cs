@@ -47,9 +47,16 @@ namespace DralaRix.Tests
                     Assert.Equal("Please check at least one program to run.", dialogs.Messages.Single());
                 }
                 Assert.True(window.Visible);
+                // Cancel hides the window even so, and the loop, with no line to show, stops.
+                Ui.Click(window, "btnCancel_Click");
+                Assert.False(window.Visible);
+                Ui.Click(window, "timerMainLoop_Tick");
+                Assert.False(Ui.Get<Timer>(window, "timerMainLoop").Enabled);
+                Ui.Click(window, "tsmiRestore_Click");
 
                 foreach (DataGridViewRow row in grid.Rows) row.Cells["colChkRun"].Value = true;
                 Ui.Get<TextBox>(window, "txtDisplayFor").Text = "1000";
+                Ui.Get<FontDialog>(window, "fdMessageFont").Font = new Font("DejaVu Sans", 16f, FontStyle.Bold);
                 Ui.Click(window, "btnStart_Click");
                 Assert.False(window.Visible);
                 Assert.True(Ui.Get<Timer>(window, "timerMainLoop").Enabled);
@@ -58,6 +65,7 @@ namespace DralaRix.Tests
                 // Rows: Confidence's three lines, then Calm's two lines and its picture (120x40).
                 var shown = new List<SplasherWindow>();
                 var sizes = Enumerable.Range(0, 6).Select(i => Tick(window, shown)).ToList();
+                Assert.Equal(FontStyle.Bold, Ui.Get<Font>(shown[0], "fnt").Style);
                 Assert.Equal(new Size(120, 40), sizes[5]);
                 var picture = Ui.Get<PictureBox>(shown[5], "pbShow");
                 Assert.True(Ui.PumpUntil(() => Ui.ScreenColour(picture) == Ui.PictureColour, 800));
@@ -65,6 +73,10 @@ namespace DralaRix.Tests
                 Assert.Equal(sizes[0], sizes[6]);
                 Assert.NotEqual(sizes[0], sizes[2]);
                 Assert.True(Ui.PumpUntil(() => shown.All(s => s.IsDisposed), 2000));
+
+                var bare = new SplasherWindow();
+                bare.Show();
+                Assert.True(Ui.PumpUntil(() => bare.IsDisposed, 2000));
             });
         }
 
@@ -105,6 +117,8 @@ namespace DralaRix.Tests
                     var message = Ui.Get<PictureBox>(saver, "pbMessage");
                     Assert.Equal(message.Image.Size, message.Size);
                     Assert.Equal(Screen.PrimaryScreen.Bounds, saver.Bounds);
+                    // The line changes by one timer only.
+                    Assert.False(Ui.Get<Timer>(saver, "timerAffirmationChange").Enabled);
                     line = (string) Ui.Get<DataSet>(saver, "dsSsRunnable").Tables[0].Rows[0]["Content"];
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 30, 30, 0));
@@ -125,6 +139,14 @@ namespace DralaRix.Tests
                     Ui.Pump(300);
                     Assert.Empty(dialogs.Forms);
                 }
+
+                // With no program ticked there is nothing to show: the screensaver closes at once.
+                new Programs().SetSelectedSSPrograms(new string[0]);
+                Ui.Click(window, "tsmiScreensaver_Click");
+                window.dsCfg.Tables[0].Rows[0]["SSStartAfter"] = "0";
+                using (new Dialogs())
+                    Ui.Click(window, "timerSsChecker_Tick");
+                Assert.True(Ui.Get<Timer>(window, "timerSsChecker").Enabled);
             });
         }
 

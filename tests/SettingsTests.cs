@@ -97,6 +97,16 @@ namespace DralaRix.Tests
                 Assert.Equal("8", Ui.Get<TextBox>(window, "txtDisplayEvery").Text);
                 Assert.Equal("70%", Ui.Get<Label>(window, "lblContrast").Text);
                 Assert.True(Ui.Get<RadioButton>(window, "rbRandom").Checked);
+
+                // A config file that cannot be read gives the bundled defaults.
+                window.Dispose();
+                System.IO.File.WriteAllText(System.IO.Path.Combine(Ui.Data, "config.xml"), "");
+                using (var dialogs = new Dialogs())
+                {
+                    window = Ui.Open();
+                    Assert.Equal("Configuration loading failed. Reverting to default.", dialogs.Messages.Single());
+                }
+                Assert.Equal("8", Ui.Get<TextBox>(window, "txtDisplayEvery").Text);
             });
         }
 
