@@ -13,8 +13,8 @@ namespace DralaRix
 	class Programs
 	{
 		/// <summary>
-		/// Loads the main or screensaver program list. Any read error or empty list shows a message
-		/// and returns the defaults, so callers always get at least one table.
+		/// Loads the main or screensaver program list. Any read error or empty main list shows a
+		/// message and returns the defaults, so callers always get at least one table.
 		/// </summary>
 		public DataSet GetPrograms(bool blnMainPrograms)
 		{
@@ -38,9 +38,10 @@ namespace DralaRix
 				reader.XmlResolver = null;
 				dsPrograms.ReadXml(reader);
 
-				// An empty first table counts as a failed load. A file with no tables throws on
-				// Tables[0], and the catch below also falls back to defaults.
-				if(dsPrograms.Tables[0].Rows.Count < 1)
+				// An empty main table counts as a failed load; the screensaver list may be emptied
+				// in its own dialog. A file with no tables throws on Tables[0], and the catch below
+				// also falls back to defaults.
+				if(blnMainPrograms && dsPrograms.Tables[0].Rows.Count < 1)
 				{
 					MessageBox.Show("Loading failed for programs. Reverting to default.");
 					dsPrograms = GetDefaultPrograms();
@@ -183,7 +184,8 @@ namespace DralaRix
 				writer.Formatting = System.Xml.Formatting.Indented;
 				writer.WriteStartDocument();
 
-				dsPrograms.WriteXml(writer);
+				// The schema keeps the table in the file when no screensaver program is left.
+				dsPrograms.WriteXml(writer, XmlWriteMode.WriteSchema);
 			}
 			catch( Exception e)
 			{

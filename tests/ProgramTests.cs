@@ -134,6 +134,13 @@ namespace DralaRix.Tests
                 var empty = Ui.Get<DataGridView>(list, "dgvPrograms");
                 Assert.Equal(0, empty.Rows.Count);
                 Ui.Call(list, "dgvPrograms_CellClick", empty, new DataGridViewCellEventArgs(2, -1));
+                // OK keeps the empty list, and the screensaver then has no line to show.
+                using (var dialogs = new Dialogs())
+                {
+                    Ui.Click(list, "btnOK_Click");
+                    Assert.Empty(new Programs().GetProgramsToRun(1, false).Tables[0].Rows);
+                    Assert.Empty(dialogs.Messages);
+                }
             });
         }
 
