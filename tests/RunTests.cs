@@ -117,8 +117,12 @@ namespace DralaRix.Tests
                     var message = Ui.Get<PictureBox>(saver, "pbMessage");
                     Assert.Equal(message.Image.Size, message.Size);
                     Assert.Equal(Screen.PrimaryScreen.Bounds, saver.Bounds);
-                    // The line changes by one timer only.
+                    // The line changes by one timer only, once the change interval has passed.
                     Assert.False(Ui.Get<Timer>(saver, "timerAffirmationChange").Enabled);
+                    Ui.Set(saver, "intChangeInterval", 1000);
+                    for (int i = 0; i < 100; i++) Ui.Click(saver, "timerPosChange_Tick");
+                    Assert.Equal(0, Ui.Get<int>(saver, "intCounter"));
+                    Assert.True(Ui.PumpUntil(() => Ui.Get<int>(saver, "intCounter") == 1, 2000));
                     line = (string) Ui.Get<DataSet>(saver, "dsSsRunnable").Tables[0].Rows[0]["Content"];
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
                     Ui.Call(saver, "OnMouseEvent", saver, new MouseEventArgs(MouseButtons.None, 0, 30, 30, 0));

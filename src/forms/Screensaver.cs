@@ -29,6 +29,7 @@ namespace DralaRix.forms
         private int intCounter = 0;
         private bool blnIsMainProgram = false;
         private int intChangeTime = 0;
+        private int intRowShownAt = 0;
         private int intChangeInterval = 0;
         private bool blnDebugMode = false;
 
@@ -151,9 +152,10 @@ namespace DralaRix.forms
             System.Windows.Forms.Cursor.Hide();
             TopMost = true;
 
-            // Only timerPosChange_Tick advances intCounter: it sums its 10 ms ticks up to the
-            // change interval. With 5 minutes, that is 30000 ticks.
+            // Only timerPosChange_Tick advances intCounter, once the change interval has passed
+            // since the row was shown.
             timerAffirmationChange.Interval = intChangeInterval;
+            intRowShownAt = System.Environment.TickCount;
             timerPosChange.Start();
         }
         /// <summary>
@@ -215,8 +217,9 @@ namespace DralaRix.forms
             this.Close();
         }
         /// <summary>
-        /// Each tick turns around at the screen edges, steps the position, and adds 10 ms to
-        /// intChangeTime. Once intChangeTime reaches intChangeInterval, it shows the next row.
+        /// Each tick turns around at the screen edges, steps the position, and sets intChangeTime to
+        /// the time since the row was shown. Once intChangeTime reaches intChangeInterval, it shows
+        /// the next row.
         /// </summary>
         private void timerPosChange_Tick(object sender, System.EventArgs e)
         {
@@ -263,11 +266,13 @@ namespace DralaRix.forms
             pbMessage.Location = objNewPoint;
 
             lblPos.Text = "X: " + objNewPoint.X.ToString() + " Y: " + objNewPoint.Y.ToString() + " curTime: " + intChangeTime + " targetTime: " + intChangeInterval;
-            intChangeTime += timerPosChange.Interval;
+            // Measured on the clock, since 10 ms ticks come further apart than that.
+            intChangeTime = System.Environment.TickCount - intRowShownAt;
 
             if (intChangeTime >= intChangeInterval)
             {
                 intChangeTime = 0;
+                intRowShownAt = System.Environment.TickCount;
                 timerPosChange.Stop();
                 // The shown row's bitmap is released before the next one replaces it.
                 pbMessage.Image = null;
