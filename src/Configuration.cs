@@ -204,17 +204,17 @@ namespace DralaRix
             DataSet objDataSet = new DataSet();
             try
             {
-                string MyFolerPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio";
+                string MyFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio";
                 string ResourcePath = Application.StartupPath + @"\data";
                 FolderACL(ResourcePath);
                 // The bundled data is copied only when the DorlaVio folder is absent; an
                 // existing folder is left as is.
-                if (Directory.Exists(MyFolerPath) == false)
+                if (Directory.Exists(MyFolderPath) == false)
                 {
-                    Directory.CreateDirectory(MyFolerPath);
-                    MyFolerPath = MyFolerPath + @"\data";
+                    Directory.CreateDirectory(MyFolderPath);
+                    MyFolderPath = MyFolderPath + @"\data";
                     // A failed copy is undone, so that the next start copies the data again.
-                    if (CopyDirectory(ResourcePath, MyFolerPath, true) == false)
+                    if (CopyDirectory(ResourcePath, MyFolderPath, true) == false)
                         Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio", true);
 
                 }

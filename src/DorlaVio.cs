@@ -225,7 +225,7 @@ namespace DralaRix
       fdSSFont.AllowScriptChange = false;
 
       dsCfg = cfg.GetCurrentConfig();
-      htSSBgs = objUtils.GetScreensaverBacgkrounds();
+      htSSBgs = objUtils.GetScreensaverBackgrounds();
       DisplayConfiguration(dsCfg);
       DisplayPrograms("");
       dsRunnable = objPrograms.GetProgramsToRun(1, true);
@@ -1708,7 +1708,7 @@ namespace DralaRix
       if (intVertHoriz > 1)
       {
         stringRect.X = iWidth/4;
-        stringRect.Width = iFontSize - (iFontSize/4); //create symetrical margins
+        stringRect.Width = iFontSize - (iFontSize/4); //create symmetrical margins
       }
 
       int intAlign = 1;

@@ -76,7 +76,7 @@ namespace DralaRix
             return fnt;
         }
 
-        public System.Collections.Hashtable GetScreensaverBacgkrounds()
+        public System.Collections.Hashtable GetScreensaverBackgrounds()
         {
             System.Collections.Hashtable TempHashtable = new System.Collections.Hashtable();
             // Keys are file names and values are display names. Hashtable does not keep insertion
@@ -162,12 +162,12 @@ namespace DralaRix
             {
                 intFontHeight = 12;
             }
-            int intVMiror = 1;
-            int byAntiAliase = 1;
+            int intVMirror = 1;
+            int byAntiAlias = 1;
 
             int intRasterImgWidth;
             int intRasterImgHeight;
-            if (intVMiror == 1)
+            if (intVMirror == 1)
             {
                 intRasterImgWidth = (intFontHeight * TextLen) - ((TextLen * intFontHeight) / 3);
                 if (intFontHeight > 28)
@@ -202,7 +202,7 @@ namespace DralaRix
 
             System.Drawing.Graphics gfxRasterBuffer = System.Drawing.Graphics.FromImage(bmpTempImage);
             gfxRasterBuffer.SmoothingMode = SmoothingMode.AntiAlias;
-            if (byAntiAliase == 1)
+            if (byAntiAlias == 1)
                 gfxRasterBuffer.TextRenderingHint = TextRenderingHint.AntiAlias;
             string strFGCol = strFGColor;
             string strBGCol = strBGColor;
@@ -219,17 +219,17 @@ namespace DralaRix
             }
             else
             {
-                //Screen backgorund
+                //Screen background
                 gfxRasterBuffer.FillRectangle(sldBrshBGCol, rectfDrawImgArea);
             }
             Font softPadFont = fntFont;
             StringFormat stringFormat = new StringFormat();
             int byProgDirection = 2;
-            if (byProgDirection == 1 && intVMiror == 1)/* Vertical Mirroring */
+            if (byProgDirection == 1 && intVMirror == 1)/* Vertical Mirroring */
             {
                 stringFormat.FormatFlags = StringFormatFlags.DirectionRightToLeft;
             }
-            else if (byProgDirection == 1 && intVMiror > 1)/* Vertical Horizontal*/
+            else if (byProgDirection == 1 && intVMirror > 1)/* Vertical Horizontal*/
             {
                 System.Text.StringBuilder newStrTextToRasterize = new System.Text.StringBuilder();
                 for (int intCounter = TextLen - 1; intCounter >= 0; intCounter--)
@@ -238,7 +238,7 @@ namespace DralaRix
                 }
                 strText = newStrTextToRasterize.ToString();
             }
-            if (intVMiror > 1)
+            if (intVMirror > 1)
             {
                 rectfDrawImgArea.X = intRasterImgWidth / 4;
                 rectfDrawImgArea.Width = intFontHeight - (intFontHeight / 4);
@@ -291,12 +291,12 @@ namespace DralaRix
             int TextLen = strText.Length;
             // There is no null-font fallback in this overload, so fntFont must be non-null.
             int intFontHeight = Convert.ToInt32(fntFont.Size);
-            int intVMiror = 1;
-            int byAntiAliase = 1;
+            int intVMirror = 1;
+            int byAntiAlias = 1;
 
             int intRasterImgWidth;
             int intRasterImgHeight;
-            if (intVMiror == 1)
+            if (intVMirror == 1)
             {
                 intRasterImgWidth = (intFontHeight * TextLen) - ((TextLen * intFontHeight) / 3);
                 if (intFontHeight > 28)
@@ -323,15 +323,15 @@ namespace DralaRix
 
             System.Drawing.Graphics gfxRasterBuffer = System.Drawing.Graphics.FromImage(bmpTempImage);
             gfxRasterBuffer.SmoothingMode = SmoothingMode.AntiAlias;
-            if (byAntiAliase == 1)
+            if (byAntiAlias == 1)
                 gfxRasterBuffer.TextRenderingHint = TextRenderingHint.AntiAlias;
             string strFGCol = strFGColor;
             string strBGCol = strBGColor;
             Color ctlFGCol = System.Drawing.Color.FromName(strFGCol);
             // dblOpacity must stay within 0..1, because Color.FromArgb rejects alpha outside
             // 0..255. For example, 0.5 gives 127.5, which Convert rounds to even as 128.
-            int intToaplhaVal = Convert.ToInt32(255 * dblOpacity);
-            Color ctlFGColWithOpacity = Color.FromArgb(intToaplhaVal, (int)ctlFGCol.R, (int)ctlFGCol.G, (int)ctlFGCol.B);
+            int intToAlphaVal = Convert.ToInt32(255 * dblOpacity);
+            Color ctlFGColWithOpacity = Color.FromArgb(intToAlphaVal, (int)ctlFGCol.R, (int)ctlFGCol.G, (int)ctlFGCol.B);
             Color ctlBGCol = System.Drawing.Color.FromName(strBGCol);
             // The 24bpp surface stores no alpha, so the translucent brush blends into the black
             // fill. At 0.5, navy (0,0,128) lands near (0,0,64), so opacity shows as darkening
@@ -347,17 +347,17 @@ namespace DralaRix
             }
             else
             {
-                //Screen backgorund
+                //Screen background
                 gfxRasterBuffer.FillRectangle(sldBrshBGCol, rectfDrawImgArea);
             }
             Font softPadFont = fntFont;
             StringFormat stringFormat = new StringFormat();
             int byProgDirection = 2;
-            if (byProgDirection == 1 && intVMiror == 1)/* Vertical Mirroring */
+            if (byProgDirection == 1 && intVMirror == 1)/* Vertical Mirroring */
             {
                 stringFormat.FormatFlags = StringFormatFlags.DirectionRightToLeft;
             }
-            else if (byProgDirection == 1 && intVMiror > 1)/* Vertical Horizontal*/
+            else if (byProgDirection == 1 && intVMirror > 1)/* Vertical Horizontal*/
             {
 
                 System.Text.StringBuilder newStrTextToRasterize = new System.Text.StringBuilder();
@@ -367,7 +367,7 @@ namespace DralaRix
                 }
                 strText = newStrTextToRasterize.ToString();
             }
-            if (intVMiror > 1)
+            if (intVMirror > 1)
             {
                 rectfDrawImgArea.X = intRasterImgWidth / 4;
                 rectfDrawImgArea.Width = intFontHeight - (intFontHeight / 4);

@@ -37,7 +37,7 @@ namespace DralaRix.forms
 			// Interval is in milliseconds and must be at least 1, or the Timer throws.
 			timerInner.Interval = intInterval;
 			fnt = Utility.GenerateFont(strFontName,fltFontSize,strFontColor,isBold,isItalic,isUnderline,isStrikeOut);
-			bmp = Utility.Rasterize(strText,fnt,strFontColor,"whilte","Random",this);
+			bmp = Utility.Rasterize(strText,fnt,strFontColor,"White","Random",this);
 			pbShow.Image = bmp;
             
 			// make sure this window is in the screen
