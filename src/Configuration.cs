@@ -170,22 +170,20 @@ namespace DralaRix
             // Only Windows has these ACLs; elsewhere the folder is left as it is.
             if (Environment.OSVersion.Platform != PlatformID.Win32NT) return;
             string user = WindowsIdentity.GetCurrent().Name;
-            FileSystemRights Rights = FileSystemRights.FullControl;
+            FileSystemRights rights = FileSystemRights.FullControl;
             InheritanceFlags inheritanceFlags = InheritanceFlags.None;
             bool modified;
-            inheritanceFlags = InheritanceFlags.None;
             // AccessControlModification.Set replaces the user's existing allow rules on this
             // folder with full control that does not inherit.
-            FileSystemAccessRule microsoftAccount = new FileSystemAccessRule(user, Rights, inheritanceFlags, PropagationFlags.NoPropagateInherit, AccessControlType.Allow);
+            FileSystemAccessRule userRule = new FileSystemAccessRule(user, rights, inheritanceFlags, PropagationFlags.NoPropagateInherit, AccessControlType.Allow);
             DirectoryInfo dInfo = new DirectoryInfo(folderPath);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-            dSecurity.ModifyAccessRule(AccessControlModification.Set, microsoftAccount, out modified);
-            inheritanceFlags = InheritanceFlags.None;
+            dSecurity.ModifyAccessRule(AccessControlModification.Set, userRule, out modified);
             inheritanceFlags = InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit;
             // InheritOnly with object and container inheritance gives the same rights to child
             // files and subfolders but not to the folder itself.
-            FileSystemAccessRule TuserRights = new FileSystemAccessRule(user, Rights, inheritanceFlags, PropagationFlags.InheritOnly, AccessControlType.Allow);
-            dSecurity.ModifyAccessRule(AccessControlModification.Add, TuserRights, out modified);
+            FileSystemAccessRule inheritedRule = new FileSystemAccessRule(user, rights, inheritanceFlags, PropagationFlags.InheritOnly, AccessControlType.Allow);
+            dSecurity.ModifyAccessRule(AccessControlModification.Add, inheritedRule, out modified);
             // The rules only take effect here. A user who may not change the folder's ACL, as in a
             // protected install folder, can still read it, so the folder is then left as it is.
             try
@@ -218,8 +216,6 @@ namespace DralaRix
                         Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio", true);
 
                 }
-                string filename = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\config.xml";
-
                 objDataSet.ReadXml(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\config.xml");
 
             }
@@ -271,12 +267,12 @@ namespace DralaRix
                 {
                     key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(
                         @"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
-                    key.SetValue("DorlaVio", Application.ExecutablePath.ToString());
+                    key.SetValue("DorlaVio", Application.ExecutablePath);
                     key.Close();
                 }
                 else
                 {
-                    key.SetValue("DorlaVio", Application.ExecutablePath.ToString());
+                    key.SetValue("DorlaVio", Application.ExecutablePath);
                     key.Close();
                 }
             }

@@ -328,7 +328,7 @@ namespace DralaRix
       pbSSBg.Image = Image.FromFile((Application.StartupPath + @"\data\screensaver\images\" + strBg).Replace('\\', Path.DirectorySeparatorChar));
       lblSSBg.Text = htSSBgs[strBg].ToString();
       string[] strsBg = strBg.Split(".".ToCharArray());
-      trackImages.Value = int.Parse(strsBg[0].ToString());
+      trackImages.Value = int.Parse(strsBg[0]);
 
       //SS Programs
       bool blnUseCurrent = bool.Parse(drCfg["SSUseCurrent"].ToString());
@@ -389,7 +389,7 @@ namespace DralaRix
 
       //Message Font
       Font fnt = fdMessageFont.Font;
-      drCfg["FontName"] = fnt.Name.ToString();
+      drCfg["FontName"] = fnt.Name;
       drCfg["FontSize"] = fnt.Size.ToString();
       drCfg["FontColor"] = fdMessageFont.Color.ToKnownColor().ToString();
       drCfg["FontItalic"] = fnt.Italic.ToString();
@@ -404,7 +404,7 @@ namespace DralaRix
 
       //SS Font    
       Font fntSS = fdSSFont.Font;
-      drCfg["SSFontName"] = fntSS.Name.ToString();
+      drCfg["SSFontName"] = fntSS.Name;
       drCfg["SSFontSize"] = fntSS.Size.ToString();
       drCfg["SSFontColor"] = fdSSFont.Color.ToKnownColor().ToString();
       drCfg["SSFontItalic"] = fntSS.Italic.ToString();
@@ -695,7 +695,7 @@ namespace DralaRix
       if (fdMessageFont.ShowDialog() == DialogResult.OK)
       {
         DataRow drtCfg = dsCfg.Tables[0].Rows[0];
-        drtCfg["FontName"] = fdMessageFont.Font.Name.ToString();
+        drtCfg["FontName"] = fdMessageFont.Font.Name;
         drtCfg["FontSize"] = fdMessageFont.Font.Size.ToString();
         drtCfg["FontColor"] = fdMessageFont.Color.ToKnownColor().ToString();
         drtCfg["FontItalic"] = fdMessageFont.Font.Italic.ToString();
@@ -711,7 +711,7 @@ namespace DralaRix
       if (fdSSFont.ShowDialog() == DialogResult.OK)
       {
         DataRow drtCfg = dsCfg.Tables[0].Rows[0];
-        drtCfg["SSFontName"] = fdSSFont.Font.Name.ToString();
+        drtCfg["SSFontName"] = fdSSFont.Font.Name;
         drtCfg["SSFontSize"] = fdSSFont.Font.Size.ToString();
         drtCfg["SSFontColor"] = fdSSFont.Color.ToKnownColor().ToString();
         drtCfg["SSFontItalic"] = fdSSFont.Font.Italic.ToString();
@@ -755,9 +755,9 @@ namespace DralaRix
         dsRunnable = objPrograms.GetProgramsToRun(1, true);
 
         //Start the main run loop
-        int iIntervalMs = Convert.ToInt32(dsCfg.Tables[0].Rows[0]["DisplayEvery"].ToString());
+        int iIntervalSecs = Convert.ToInt32(dsCfg.Tables[0].Rows[0]["DisplayEvery"].ToString());
         // DisplayEvery is in seconds, and the timer needs milliseconds, so 30 becomes 30000.
-        timerMainLoop.Interval = iIntervalMs*1000;
+        timerMainLoop.Interval = iIntervalSecs*1000;
         timerMainLoop.Start();
         blnRunning = true;
         notifyDorlaVio.Visible = true;
@@ -801,10 +801,9 @@ namespace DralaRix
 
       bmpTest = Utility.Rasterize(szStr, fntTest, fntColor,
                                   "Chartreuse", "Random", this, contrast);
-      Point myLoc = new Point(this.Location.X, this.Location.Y);
 
       TestSplash f = new TestSplash(bmpTest, contrast, duration);
-      f.Location = (Point) pbTest.PointToScreen(pbTest.Location);
+      f.Location = pbTest.PointToScreen(pbTest.Location);
       f.ShowDialog();
       f.Dispose();
       timerTest.Start();
@@ -967,9 +966,8 @@ namespace DralaRix
           //Create and display splasher
           var splasher = new SplasherWindow(iDuration, strContent, pg.intX, pg.intY, fContrast, strFontName, sFontSize, strFontColor,
                                   blnBold, blnItalic, blnUnderline, blnStrikeOut, pg.intScreenWidth, pg.intScreenHeight);
-          // 4 is SW_SHOWNOACTIVATE. The splash appears without taking focus from whatever the user
-          // is working in.
-          ShowWindow(splasher.Handle, 4);
+          // The splash appears without taking focus from whatever the user is working in.
+          ShowWindow(splasher.Handle, SW_SHOWNOACTIVATE);
         }
         else
         {
@@ -986,7 +984,7 @@ namespace DralaRix
           //Create and display splasher
           var splasher = new SplasherWindow(iDuration, bmpImage, pg.intX, pg.intY, fContrast, pg.intScreenWidth, pg.intScreenHeight);
 
-          ShowWindow(splasher.Handle, 4);
+          ShowWindow(splasher.Handle, SW_SHOWNOACTIVATE);
         }
         intLoops++;
       }
@@ -1002,8 +1000,8 @@ namespace DralaRix
       dsRunnable = objPrograms.GetProgramsToRun(1, true);
 
       //Start the main run loop
-      int iIntervalMs = Convert.ToInt32(dsCfg.Tables[0].Rows[0]["DisplayEvery"].ToString());
-      timerMainLoop.Interval = iIntervalMs*1000;
+      int iIntervalSecs = Convert.ToInt32(dsCfg.Tables[0].Rows[0]["DisplayEvery"].ToString());
+      timerMainLoop.Interval = iIntervalSecs*1000;
       timerMainLoop.Start();
       blnRunning = true;
       notifyDorlaVio.Visible = true;
@@ -1356,17 +1354,17 @@ namespace DralaRix
     [STAThread]
     private static void Main()
     {
-      bool isOnlyInstance = false; // this semaphore has not been signalled elsewhere
-      string semaphoreName = "Local\\" + Assembly.GetExecutingAssembly().GetName().Name;
+      bool isOnlyInstance = false; // this mutex has not been created elsewhere
+      string mutexName = "Local\\" + Assembly.GetExecutingAssembly().GetName().Name;
       Mutex mutex = null;
 
       try
       {
-        mutex = new Mutex(false, semaphoreName, out isOnlyInstance);
+        mutex = new Mutex(false, mutexName, out isOnlyInstance);
       }
-      catch (Exception exX)
+      catch (Exception ex)
       {
-        MessageBox.Show(exX.Message + "\n\n" + exX.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
+        MessageBox.Show(ex.Message + "\n\n" + ex.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
         Application.Exit();
         return;
       }
@@ -1388,7 +1386,7 @@ namespace DralaRix
         {
           Application.EnableVisualStyles();
         }
-        catch (Exception exX)
+        catch (Exception ex)
         {
         }
 
@@ -1402,9 +1400,9 @@ namespace DralaRix
         {
           Application.Run(new DorlaVio());
         }
-        catch (Exception exX)
+        catch (Exception ex)
         {
-          using (var frm = new ErrorDialog(exX)) frm.ShowDialog();
+          using (var frm = new ErrorDialog(ex)) frm.ShowDialog();
         }
         finally
         {
@@ -1437,9 +1435,9 @@ namespace DralaRix
             UpdateWindow(currWindowHandle);
           }
         }
-        catch (Exception everMe)
+        catch (Exception exp)
         {
-          MessageBox.Show(everMe.Message + "\n\n" + everMe.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
+          MessageBox.Show(exp.Message + "\n\n" + exp.StackTrace + "\n\nApplication Exiting...", "Exception thrown");
 
           GC.KeepAlive(mutex);
           try
@@ -1544,9 +1542,6 @@ namespace DralaRix
     /// </summary>
     private void dgvPrograms_CellClick(object sender, DataGridViewCellEventArgs e)
     {
-      float fRowIndex = 0;
-      fRowIndex = (float) e.RowIndex;
-
       // Cells 1 and 2 are read as Id and Title. This depends on the checkbox column staying at
       // index 0.
       string strId = dgvPrograms.CurrentRow.Cells[1].Value.ToString();
@@ -1670,32 +1665,28 @@ namespace DralaRix
       Graphics grp = Graphics.FromImage(bmpMessage);
       grp.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
       grp.TextRenderingHint = TextRenderingHint.AntiAlias;
-      string strColorRed = strFGColor;
-      string strColorBlue = strBGColor;
-      Color cColorRed = Color.FromName(strColorRed);
-      Color cColorBlue = Color.FromName(strColorBlue);
-      SolidBrush tbRed = new SolidBrush(cColorRed);
-      SolidBrush tbBlue = new SolidBrush(Color.Black);
+      Color cFGColor = Color.FromName(strFGColor);
+      SolidBrush sbFGColor = new SolidBrush(cFGColor);
+      SolidBrush sbBGColor = new SolidBrush(Color.Black);
       int iImgType = 0;
       //For background which currently is disabled
       if (iImgType == 1)
       {
-        grp.FillRectangle(tbBlue, stringRect); //Transparent Background
+        grp.FillRectangle(sbBGColor, stringRect); //Transparent Background
       }
       else
       {
-        grp.FillRectangle(tbBlue, stringRect); //used for background
+        grp.FillRectangle(sbBGColor, stringRect); //used for background
       }
 
-      Font f = fntFont;
       StringFormat fmt = new StringFormat();
 
-      int iVertHoriz = 2;
-      if (iVertHoriz == 1 && intVertHoriz == 1)
+      int iDirection = 2;
+      if (iDirection == 1 && intVertHoriz == 1)
       {
         fmt.FormatFlags = StringFormatFlags.DirectionRightToLeft;
       }
-      else if (iVertHoriz == 1 && intVertHoriz > 1) //reverse the string horizontally
+      else if (iDirection == 1 && intVertHoriz > 1) //reverse the string horizontally
       {
         StringBuilder sb = new StringBuilder();
         int ii;
@@ -1752,32 +1743,32 @@ namespace DralaRix
         {
           case (1):
             stringRect.Offset(-3, -3);
-            grp.DrawString(strRasterText, f, new SolidBrush(cShadow), stringRect,
+            grp.DrawString(strRasterText, fntFont, new SolidBrush(cShadow), stringRect,
                            fmt);
             stringRect.Offset(3, 3);
             break;
           case (2):
             stringRect.Offset(3, -3);
-            grp.DrawString(strRasterText, f, new SolidBrush(cShadow), stringRect,
+            grp.DrawString(strRasterText, fntFont, new SolidBrush(cShadow), stringRect,
                            fmt);
             stringRect.Offset(-3, 3);
             break;
           case (3):
             stringRect.Offset(-3, 3);
-            grp.DrawString(strRasterText, f, new SolidBrush(cShadow), stringRect,
+            grp.DrawString(strRasterText, fntFont, new SolidBrush(cShadow), stringRect,
                            fmt);
             stringRect.Offset(3, -3);
             break;
           case (4):
             stringRect.Offset(3, 3);
-            grp.DrawString(strRasterText, f, new SolidBrush(cShadow), stringRect,
+            grp.DrawString(strRasterText, fntFont, new SolidBrush(cShadow), stringRect,
                            fmt);
             stringRect.Offset(-3, -3);
             break;
         }
       }
 
-      grp.DrawString(strRasterText, f, tbRed, stringRect, fmt);
+      grp.DrawString(strRasterText, fntFont, sbFGColor, stringRect, fmt);
       bmpMessage.Save("test.jpg", ImageFormat.Jpeg);
       bmpMessage.MakeTransparent(bmpMessage.GetPixel(1, 1));
       return bmpMessage;

@@ -64,13 +64,13 @@ namespace DralaRix
 			return dsPrograms;
 		}
 
-		public void SetSelectedProgramsForID(string arrSelectedPrograms)
+		public void SetSelectedProgramsForID(string strProgramId)
 		{
 			DataSet dsPrograms = GetPrograms(true);
 
 			foreach(DataRow row in dsPrograms.Tables[0].Rows)
 			{
-				if(row["Id"].ToString() == arrSelectedPrograms)
+				if(row["Id"].ToString() == strProgramId)
 				{
 					if( row["Run"] =="false" ) 
 						row["Run"] = "true";
@@ -120,8 +120,8 @@ namespace DralaRix
 			{
 				// A negative result means the Id is absent, so the row stops running. Selected Ids
 				// with no matching row are ignored.
-				int flgFound = Array.BinarySearch(arrSelectedPrograms, row["Id"].ToString());
-				if( flgFound < 0 )
+				int intIndex = Array.BinarySearch(arrSelectedPrograms, row["Id"].ToString());
+				if( intIndex < 0 )
 				{
 					row["Run"] = "false";
 				}
@@ -162,8 +162,8 @@ namespace DralaRix
 
 			foreach(DataRow row in dsPrograms.Tables[0].Rows)
 			{
-				int flgFound = Array.BinarySearch(arrSelectedPrograms, row["Id"].ToString());
-				if( flgFound < 0 )
+				int intIndex = Array.BinarySearch(arrSelectedPrograms, row["Id"].ToString());
+				if( intIndex < 0 )
 				{
 					row["Run"] = "false";
 				}
@@ -372,11 +372,11 @@ namespace DralaRix
 			}
 		}
 
-		public void InsertProgram(string strProgramId, string strTitle, bool isMainProg)
+		public void InsertProgram(string strProgramId, string strTitle, bool isMainProgram)
 		{
 			DataSet dsPrograms;
 			string xmlPath;
-			if(isMainProg == true)
+			if(isMainProgram == true)
 			{
 				dsPrograms = GetPrograms(true);
 				xmlPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorlaVio\data\programs\programs.xml";			

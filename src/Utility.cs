@@ -204,10 +204,7 @@ namespace DralaRix
             gfxRasterBuffer.SmoothingMode = SmoothingMode.AntiAlias;
             if (byAntiAlias == 1)
                 gfxRasterBuffer.TextRenderingHint = TextRenderingHint.AntiAlias;
-            string strFGCol = strFGColor;
-            string strBGCol = strBGColor;
-            Color ctlFGCol = System.Drawing.Color.FromName(strFGCol);
-            Color ctlBGCol = System.Drawing.Color.FromName(strBGCol);
+            Color ctlFGCol = System.Drawing.Color.FromName(strFGColor);
             SolidBrush sldBrshFGCol = new SolidBrush(ctlFGCol);
 
             SolidBrush sldBrshBGCol = new SolidBrush(Color.Black);
@@ -222,7 +219,6 @@ namespace DralaRix
                 //Screen background
                 gfxRasterBuffer.FillRectangle(sldBrshBGCol, rectfDrawImgArea);
             }
-            Font softPadFont = fntFont;
             StringFormat stringFormat = new StringFormat();
             int byProgDirection = 2;
             if (byProgDirection == 1 && intVMirror == 1)/* Vertical Mirroring */
@@ -269,7 +265,7 @@ namespace DralaRix
             else
                 stringFormat.Alignment = StringAlignment.Far;
 
-            gfxRasterBuffer.DrawString(strText, softPadFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
+            gfxRasterBuffer.DrawString(strText, fntFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
             gfxRasterBuffer.Dispose();
             sldBrshFGCol.Dispose();
             sldBrshBGCol.Dispose();
@@ -325,14 +321,11 @@ namespace DralaRix
             gfxRasterBuffer.SmoothingMode = SmoothingMode.AntiAlias;
             if (byAntiAlias == 1)
                 gfxRasterBuffer.TextRenderingHint = TextRenderingHint.AntiAlias;
-            string strFGCol = strFGColor;
-            string strBGCol = strBGColor;
-            Color ctlFGCol = System.Drawing.Color.FromName(strFGCol);
+            Color ctlFGCol = System.Drawing.Color.FromName(strFGColor);
             // dblOpacity must stay within 0..1, because Color.FromArgb rejects alpha outside
             // 0..255. For example, 0.5 gives 127.5, which Convert rounds to even as 128.
             int intToAlphaVal = Convert.ToInt32(255 * dblOpacity);
-            Color ctlFGColWithOpacity = Color.FromArgb(intToAlphaVal, (int)ctlFGCol.R, (int)ctlFGCol.G, (int)ctlFGCol.B);
-            Color ctlBGCol = System.Drawing.Color.FromName(strBGCol);
+            Color ctlFGColWithOpacity = Color.FromArgb(intToAlphaVal, ctlFGCol.R, ctlFGCol.G, ctlFGCol.B);
             // The 24bpp surface stores no alpha, so the translucent brush blends into the black
             // fill. At 0.5, navy (0,0,128) lands near (0,0,64), so opacity shows as darkening
             // rather than see-through text.
@@ -350,7 +343,6 @@ namespace DralaRix
                 //Screen background
                 gfxRasterBuffer.FillRectangle(sldBrshBGCol, rectfDrawImgArea);
             }
-            Font softPadFont = fntFont;
             StringFormat stringFormat = new StringFormat();
             int byProgDirection = 2;
             if (byProgDirection == 1 && intVMirror == 1)/* Vertical Mirroring */
@@ -397,7 +389,7 @@ namespace DralaRix
             else
                 stringFormat.Alignment = StringAlignment.Far;
 
-            gfxRasterBuffer.DrawString(strText, softPadFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
+            gfxRasterBuffer.DrawString(strText, fntFont, sldBrshFGCol, rectfDrawImgArea, stringFormat);
             gfxRasterBuffer.Dispose();
             sldBrshFGCol.Dispose();
             sldBrshBGCol.Dispose();
