@@ -288,11 +288,11 @@ namespace DralaRix
       string strFontName = drCfg["FontName"].ToString();
       float fFontSize = float.Parse(drCfg["FontSize"].ToString());
       Color cFontColor = ColorTranslator.FromHtml(drCfg["FontColor"].ToString());
-      bool blnitalic = bool.Parse(drCfg["FontItalic"].ToString());
+      bool blnItalic = bool.Parse(drCfg["FontItalic"].ToString());
       bool blnBold = bool.Parse(drCfg["FontBold"].ToString());
       bool blnStrikeOut = bool.Parse(drCfg["FontStrikeOut"].ToString());
       bool blnUnderline = bool.Parse(drCfg["FontUnderline"].ToString());
-      Font fnt = Utility.GenerateFont(strFontName, fFontSize, cFontColor.ToString(), blnBold, blnitalic, blnUnderline, blnStrikeOut);
+      Font fnt = Utility.GenerateFont(strFontName, fFontSize, cFontColor.ToString(), blnBold, blnItalic, blnUnderline, blnStrikeOut);
 
       fdMessageFont.ShowColor = true;
       fdMessageFont.Color = cFontColor;
@@ -306,15 +306,15 @@ namespace DralaRix
         rbSSOff.Checked = true;
       blnScreensaverOn = blnSSOn;
 
-      //Message font
+      //SS Font
       string strSSFontName = drCfg["SSFontName"].ToString();
       float fSSFontSize = float.Parse(drCfg["SSFontSize"].ToString());
       Color cSSFontColor = ColorTranslator.FromHtml(drCfg["SSFontColor"].ToString());
-      bool blnSSitalic = bool.Parse(drCfg["SSFontItalic"].ToString());
+      bool blnSSItalic = bool.Parse(drCfg["SSFontItalic"].ToString());
       bool blnSSBold = bool.Parse(drCfg["SSFontBold"].ToString());
       bool blnSSStrikeOut = bool.Parse(drCfg["SSFontStrikeOut"].ToString());
       bool blnSSUnderline = bool.Parse(drCfg["SSFontUnderline"].ToString());
-      Font fntSS = Utility.GenerateFont(strSSFontName, fSSFontSize, cSSFontColor.ToString(), blnSSBold, blnSSitalic, blnSSUnderline, blnSSStrikeOut);
+      Font fntSS = Utility.GenerateFont(strSSFontName, fSSFontSize, cSSFontColor.ToString(), blnSSBold, blnSSItalic, blnSSUnderline, blnSSStrikeOut);
 
       fdSSFont.ShowColor = true;
       fdSSFont.Color = cSSFontColor;
@@ -694,14 +694,14 @@ namespace DralaRix
       // SaveConfig.
       if (fdMessageFont.ShowDialog() == DialogResult.OK)
       {
-        DataRow drtCfg = dsCfg.Tables[0].Rows[0];
-        drtCfg["FontName"] = fdMessageFont.Font.Name;
-        drtCfg["FontSize"] = fdMessageFont.Font.Size.ToString();
-        drtCfg["FontColor"] = fdMessageFont.Color.ToKnownColor().ToString();
-        drtCfg["FontItalic"] = fdMessageFont.Font.Italic.ToString();
-        drtCfg["FontBold"] = fdMessageFont.Font.Bold.ToString();
-        drtCfg["FontStrikeOut"] = fdMessageFont.Font.Strikeout.ToString();
-        drtCfg["FontUnderline"] = fdMessageFont.Font.Underline.ToString();
+        DataRow drCfg = dsCfg.Tables[0].Rows[0];
+        drCfg["FontName"] = fdMessageFont.Font.Name;
+        drCfg["FontSize"] = fdMessageFont.Font.Size.ToString();
+        drCfg["FontColor"] = fdMessageFont.Color.ToKnownColor().ToString();
+        drCfg["FontItalic"] = fdMessageFont.Font.Italic.ToString();
+        drCfg["FontBold"] = fdMessageFont.Font.Bold.ToString();
+        drCfg["FontStrikeOut"] = fdMessageFont.Font.Strikeout.ToString();
+        drCfg["FontUnderline"] = fdMessageFont.Font.Underline.ToString();
       }
     }
 
@@ -710,23 +710,23 @@ namespace DralaRix
     {
       if (fdSSFont.ShowDialog() == DialogResult.OK)
       {
-        DataRow drtCfg = dsCfg.Tables[0].Rows[0];
-        drtCfg["SSFontName"] = fdSSFont.Font.Name;
-        drtCfg["SSFontSize"] = fdSSFont.Font.Size.ToString();
-        drtCfg["SSFontColor"] = fdSSFont.Color.ToKnownColor().ToString();
-        drtCfg["SSFontItalic"] = fdSSFont.Font.Italic.ToString();
-        drtCfg["SSFontBold"] = fdSSFont.Font.Bold.ToString();
-        drtCfg["SSFontStrikeOut"] = fdSSFont.Font.Strikeout.ToString();
-        drtCfg["SSFontUnderline"] = fdSSFont.Font.Underline.ToString();
+        DataRow drCfg = dsCfg.Tables[0].Rows[0];
+        drCfg["SSFontName"] = fdSSFont.Font.Name;
+        drCfg["SSFontSize"] = fdSSFont.Font.Size.ToString();
+        drCfg["SSFontColor"] = fdSSFont.Color.ToKnownColor().ToString();
+        drCfg["SSFontItalic"] = fdSSFont.Font.Italic.ToString();
+        drCfg["SSFontBold"] = fdSSFont.Font.Bold.ToString();
+        drCfg["SSFontStrikeOut"] = fdSSFont.Font.Strikeout.ToString();
+        drCfg["SSFontUnderline"] = fdSSFont.Font.Underline.ToString();
 
-        string strFontName = drtCfg["SSFontName"].ToString();
-        float fFontSize = float.Parse(drtCfg["SSFontSize"].ToString());
-        Color cFontColor = ColorTranslator.FromHtml(drtCfg["SSFontColor"].ToString());
-        bool blnitalic = bool.Parse(drtCfg["SSFontItalic"].ToString());
-        bool blnBold = bool.Parse(drtCfg["SSFontBold"].ToString());
-        bool blnStrikeOut = bool.Parse(drtCfg["SSFontStrikeOut"].ToString());
-        bool blnUnderline = bool.Parse(drtCfg["SSFontUnderline"].ToString());
-        Font fnt = Utility.GenerateFont(strFontName, fFontSize, cFontColor.ToString(), blnBold, blnitalic, blnUnderline, blnStrikeOut);
+        string strFontName = drCfg["SSFontName"].ToString();
+        float fFontSize = float.Parse(drCfg["SSFontSize"].ToString());
+        Color cFontColor = ColorTranslator.FromHtml(drCfg["SSFontColor"].ToString());
+        bool blnItalic = bool.Parse(drCfg["SSFontItalic"].ToString());
+        bool blnBold = bool.Parse(drCfg["SSFontBold"].ToString());
+        bool blnStrikeOut = bool.Parse(drCfg["SSFontStrikeOut"].ToString());
+        bool blnUnderline = bool.Parse(drCfg["SSFontUnderline"].ToString());
+        Font fnt = Utility.GenerateFont(strFontName, fFontSize, cFontColor.ToString(), blnBold, blnItalic, blnUnderline, blnStrikeOut);
         lblSSFont.Font = fnt;
         lblSSFont.ForeColor = cFontColor;
       }
@@ -778,7 +778,7 @@ namespace DralaRix
     /// </summary>
     private void btnTest_Click(object sender, EventArgs e)
     {
-      //Save the config for page appearance setings
+      //Save the config for page appearance settings
       blnRunTest = true;
       ApplyCurrentConfig();
       cfg.SaveConfig(dsCfg);

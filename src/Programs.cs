@@ -415,7 +415,7 @@ namespace DralaRix
 		}
 
 		/// <summary>
-		/// This method will initalize the given program
+		/// This method will initialize the given program
 		/// 1. Create the directory for the program, if it does not already exist
 		/// </summary>
 		public string InitProgramFolder(string strProgramId, bool isMainProgram)
@@ -568,7 +568,7 @@ namespace DralaRix
 				{
 					dsAContent.ReadXml(reader);
 
-					//Create the new contentss table		
+					//Create the new contents table		
 					foreach(DataRow contentRow in dsAContent.Tables[0].Rows)
 					{
 						intNextId++;
