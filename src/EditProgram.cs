@@ -66,7 +66,8 @@ namespace DralaRix
                     string strImagePath = Utility.GenerateImageFilePath(intProgramId, Convert.ToInt32(row["Id"].ToString()), isMainProgram);
                     using (Image img = Image.FromFile(strImagePath.Replace('\\', Path.DirectorySeparatorChar)))
                     {
-                        Clipboard.SetImage(img);
+                        // A copy: Mono's clipboard keeps the object itself, which the using would dispose.
+                        Clipboard.SetImage(new Bitmap(img));
                     }
                     rtbProgramText.SelectionStart = rtbProgramText.TextLength;
                     rtbProgramText.Paste(DataFormats.GetFormat(DataFormats.Bitmap));

@@ -68,6 +68,19 @@ namespace DralaRix.Tests
                 Assert.Equal("Focus|I focus.||I finish.", shown);
                 Assert.Equal(new[] { "1:Text:I focus.", "2:Empty:", "3:Text:I finish today." }, ReadContent(file));
 
+                // Calm's picture line enters the editor without an error dialog first.
+                Select(window, "Calm");
+                Exception error = null;
+                System.Threading.ThreadExceptionEventHandler report = (s, e) => error = e.Exception;
+                Application.ThreadException += report;
+                using (var dialogs = new Dialogs(f => f.DialogResult = DialogResult.Cancel))
+                {
+                    Ui.Click(window, "btnEditProgram_Click");
+                    Assert.Single(dialogs.Forms);
+                }
+                Application.ThreadException -= report;
+                Assert.Null(error);
+
                 Select(window, "Focus");
                 using (var dialogs = new Dialogs())
                 {
